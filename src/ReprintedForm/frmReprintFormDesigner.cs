@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+using Talmevik.Common;
+
+namespace CalriTia.ReprintedForm
+{
+    public partial class frmReprintFormDesigner : Form
+    {
+
+    }
+}
