@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinGrid;
 
 namespace CalriTia

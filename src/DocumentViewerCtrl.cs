@@ -8,19 +8,14 @@ using System.Linq;
 using System.Drawing.Printing;
 using System.Threading;
 
-using Talmevik.Common.SMSNet.Chatting;
 
 using Talmevik.Common.Ultility;
 using TXTextControl;
 using StreamType = TXTextControl.StreamType;
-using TXTextControl.DocumentServer;
-using Infragistics.Documents.Excel;
-using Talmevik.Common.Controls;
 
 using AxAcroPDFLib;
 using Infragistics.Win.UltraWinListView;
 using Talmevik.Common.Utility;
-using Talmevik.Common.Objects;
 using Talmevik.Common;
 
 namespace CalriTia

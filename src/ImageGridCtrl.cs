@@ -7,11 +7,6 @@ using Infragistics.Win.UltraWinGrid;
 using System.Drawing;
 using Infragistics.Win;
 using System.IO;
-using FreeImageAPI;
-using Talmevik.Common.DataStore;
-using Talmevik.Common.Models;
-using Talmevik.Common.Interfaces;
-using FreeImageAPI.Plugins;
 using Talmevik.Common.Ultility;
 
 namespace CalriTia
