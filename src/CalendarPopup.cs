@@ -87,8 +87,7 @@ namespace CalriTia
         private void txDate_Leave(object sender, EventArgs e)
         {
             // Leaving commits typed text through the Text setter, which validates it.
-            if (Text != txDate.Text)
-                Text = txDate.Text;
+            Text = txDate.Text;
         }
     }
 }
