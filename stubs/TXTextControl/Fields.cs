@@ -51,7 +51,6 @@ namespace TXTextControl
             field.Start = at;
             field.Owner = owner;
             List.Add(field);
-            owner.RaiseTextFieldCreated(field);
         }
 
         // The text from start to end became delta characters longer.

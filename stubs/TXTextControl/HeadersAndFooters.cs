@@ -2,7 +2,6 @@
 // collections, PageNumberField): plain holders of a footer's text and page-number fields; the
 // footer is not shown or printed.
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 namespace TXTextControl
 {
@@ -26,7 +25,7 @@ namespace TXTextControl
 
     public class HeaderFooter
     {
-        private readonly RichTextBox box = new RichTextBox();
+        private readonly TextControl box = new TextControl();
 
         public Selection Selection { get { return new Selection(box); } }
         public PageNumberFieldCollection PageNumberFields { get; } = new PageNumberFieldCollection();

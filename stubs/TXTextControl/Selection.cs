@@ -10,7 +10,7 @@ namespace TXTextControl
 
     public class Selection
     {
-        private readonly RichTextBox box;
+        private readonly TextControl box;
         private readonly int start, length;
 
         public Selection(int start, int length)
@@ -19,7 +19,7 @@ namespace TXTextControl
             this.length = length;
         }
 
-        internal Selection(RichTextBox box) { this.box = box; }
+        internal Selection(TextControl box) { this.box = box; }
 
         public int Start
         {
@@ -40,11 +40,32 @@ namespace TXTextControl
             }
         }
 
-        private Font Font { get { return box.SelectionFont ?? box.Font; } }
+        private Font Font { get { return box.HasCaretFormat ? box.CaretFont : box.SelectionFont ?? box.Font; } }
+
+        // A RichTextBox keeps no format at an empty selection, so the control keeps it for the
+        // text put in there next.
+        private void SetFont(Font font)
+        {
+            if (box.SelectionLength > 0)
+                box.SelectionFont = font;
+            else
+            {
+                KeepAtCaret();
+                box.CaretFont = font;
+            }
+        }
+
+        private void KeepAtCaret()
+        {
+            if (box.HasCaretFormat) return;
+            box.CaretFont = Font;
+            box.CaretColor = box.SelectionColor;
+            box.CaretAt = box.SelectionStart;
+        }
 
         private void SetStyle(FontStyle style, bool on)
         {
-            box.SelectionFont = new Font(Font, on ? Font.Style | style : Font.Style & ~style);
+            SetFont(new Font(Font, on ? Font.Style | style : Font.Style & ~style));
         }
 
         public bool Bold
@@ -68,19 +89,28 @@ namespace TXTextControl
         public string FontName
         {
             get { return Font.Name; }
-            set { box.SelectionFont = new Font(value, Font.SizeInPoints, Font.Style); }
+            set { SetFont(new Font(value, Font.SizeInPoints, Font.Style)); }
         }
 
         public int FontSize
         {
             get { return (int)System.Math.Round(Font.SizeInPoints * 20); }
-            set { box.SelectionFont = new Font(Font.Name, value / 20f, Font.Style); }
+            set { SetFont(new Font(Font.Name, value / 20f, Font.Style)); }
         }
 
         public Color ForeColor
         {
-            get { return box.SelectionColor; }
-            set { box.SelectionColor = value; }
+            get { return box.HasCaretFormat ? box.CaretColor : box.SelectionColor; }
+            set
+            {
+                if (box.SelectionLength > 0)
+                    box.SelectionColor = value;
+                else
+                {
+                    KeepAtCaret();
+                    box.CaretColor = value;
+                }
+            }
         }
 
         public Color TextBackColor { get { return box.SelectionBackColor; } }

@@ -71,6 +71,9 @@ namespace TXTextControl
     {
         private string last = string.Empty;
         private bool ownEdit;
+        internal int CaretAt = -1;
+        internal Font CaretFont;
+        internal Color CaretColor;
 
         public event TextFieldEventHandler TextFieldClicked;
         public event TextFieldEventHandler TextFieldCreated;
@@ -219,27 +222,32 @@ namespace TXTextControl
             Select(start, length);
             Selection.Text = text;
             ownEdit = false;
-            last = Text;
             ApplicationFields.Shift(start, start + length, text.Length - length, field);
         }
 
-        internal void RaiseTextFieldCreated(ApplicationField field)
-        {
-            TextFieldCreated?.Invoke(this, new TextFieldEventArgs(field));
-        }
+        // The format set at the caret while nothing was selected.
+        internal bool HasCaretFormat { get { return SelectionLength == 0 && SelectionStart == CaretAt; } }
 
-        // Other edits are found by comparing the text with the text before: fields after the
-        // changed range move, fields inside it are dropped.
+        // Edits are found by comparing the text with the text before. Text put in where a format
+        // was set at the caret takes that format. Other edits move the fields after the changed
+        // range and drop the fields inside it.
         protected override void OnTextChanged(EventArgs e)
         {
             string now = Text;
+            int max = Math.Min(now.Length, last.Length), p = 0, s = 0;
+            while (p < max && now[p] == last[p]) p++;
+            while (s < max - p && now[now.Length - 1 - s] == last[last.Length - 1 - s]) s++;
             if (!ownEdit)
-            {
-                int max = Math.Min(now.Length, last.Length), p = 0, s = 0;
-                while (p < max && now[p] == last[p]) p++;
-                while (s < max - p && now[now.Length - 1 - s] == last[last.Length - 1 - s]) s++;
                 ApplicationFields.Shift(p, last.Length - s, now.Length - last.Length, null);
-                last = now;
+            last = now;
+            if (p == CaretAt && now.Length - s > p)
+            {
+                int caret = SelectionStart;
+                CaretAt = -1;
+                Select(p, now.Length - s - p);
+                SelectionFont = CaretFont;
+                SelectionColor = CaretColor;
+                Select(caret, 0);
             }
             base.OnTextChanged(e);
         }
