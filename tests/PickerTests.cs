@@ -66,6 +66,18 @@ namespace CalriTia.Tests
                 Assert.Equal(new DateTime(2023, 1, 2), popup.Value);
                 Point expected = popup.Parent.PointToScreen(popup.Location);
                 Assert.Equal(expected.Y + popup.Height + 2, below.Y);
+
+                Ui.OnDialog(dialog =>
+                {
+                    MonthCalendar calendar = Ui.All(dialog).OfType<MonthCalendar>().First();
+                    Point day = Enumerable.Range(0, calendar.Width * calendar.Height)
+                        .Select(i => new Point(i % calendar.Width, i / calendar.Width))
+                        .First(pt => calendar.HitTest(pt).HitArea == MonthCalendar.HitArea.Date && calendar.HitTest(pt).Time == new DateTime(2023, 1, 20));
+                    Ui.Mouse(calendar, "OnMouseDown", day);
+                    Ui.Mouse(calendar, "OnMouseUp", day);
+                });
+                Ui.Find<Button>(popup, "btPopup").PerformClick();
+                Assert.Equal(new DateTime(2023, 1, 20), popup.Value);
             });
         }
     }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using Xunit;
 
@@ -58,6 +60,13 @@ namespace CalriTia.Tests
         public static T Find<T>(Control parent, string name) where T : Control
         {
             return All(parent).OfType<T>().First(c => c.Name == name);
+        }
+
+        /// <summary>Sends a left-button mouse event (OnMouseDown, OnMouseUp, OnMouseClick...) at the point.</summary>
+        public static void Mouse(Control control, string handler, Point point, MouseButtons button = MouseButtons.Left, int clicks = 1)
+        {
+            control.GetType().GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(MouseEventArgs) }, null)
+                .Invoke(control, new object[] { new MouseEventArgs(button, clicks, point.X, point.Y, 0) });
         }
 
         public static void Pump()
