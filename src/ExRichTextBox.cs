@@ -1,7 +1,5 @@
 using System;
 using System.Drawing;
-using System.Globalization;
-using System.Text;
 using System.Windows.Forms;
 
 namespace CalriTia
@@ -12,47 +10,22 @@ namespace CalriTia
     public class ExRichTextBox : RichTextBox
     {
         /// <summary>
-        /// Inserts the text at the caret (replacing any selection) in the given font, or in the
-        /// font at the caret when none is given; the caret ends up after the inserted text.
+        /// Inserts the text at the caret (replacing any selection) and gives it the font, so it is
+        /// kept in the RTF in that font; without a font it takes the formatting at the caret. The
+        /// caret ends up after the inserted text. The text goes in plain and is formatted after,
+        /// because Mono misplaces line breaks and the caret when RTF is inserted mid-text.
         /// </summary>
         public void InsertTextAsRtf(string text, Font font = null)
         {
-            if (font == null)
-                font = this.SelectionFont ?? this.Font;
-
-            StringBuilder rtf = new StringBuilder();
-            rtf.Append(@"{\rtf1\ansi\deff0{\fonttbl{\f0\fnil\fcharset0 ");
-            rtf.Append(font.Name);
-            rtf.Append(@";}}\f0\fs");
-            rtf.Append(((int)Math.Round(font.SizeInPoints * 2)).ToString(CultureInfo.InvariantCulture));
-            if (font.Bold)
-                rtf.Append(@"\b");
-            if (font.Italic)
-                rtf.Append(@"\i");
-            if (font.Underline)
-                rtf.Append(@"\ul");
-            if (font.Strikeout)
-                rtf.Append(@"\strike");
-            rtf.Append(' ');
-
-            foreach (char c in text)
+            int start = this.SelectionStart;
+            this.SelectedText = text;
+            int end = this.SelectionStart;
+            if (font != null)
             {
-                if (c == '\\' || c == '{' || c == '}')
-                    rtf.Append('\\').Append(c);
-                else if (c == '\n')
-                    rtf.Append(@"\par ");
-                else if (c == '\t')
-                    rtf.Append(@"\tab ");
-                else if (c == '\r')
-                    continue;
-                else if (c > 127)
-                    rtf.Append(@"\u").Append(((short)c).ToString(CultureInfo.InvariantCulture)).Append('?');
-                else
-                    rtf.Append(c);
+                this.Select(start, end - start);
+                this.SelectionFont = font;
+                this.Select(end, 0);
             }
-            rtf.Append('}');
-
-            this.SelectedRtf = rtf.ToString();
         }
 
         /// <summary>
