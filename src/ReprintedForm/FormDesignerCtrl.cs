@@ -73,9 +73,9 @@ namespace CalriTia.ReprintedForm
                 _width = maxClientSize.Width - 2 * panelMargin;
 
             // When there is room, the panel is centred. For example, 400 available and 300 needed
-            // gives an offset of 50.
+            // gives an offset of 50 below the property bar.
             if (maxClientSize.Height > _height)
-                _x = (maxClientSize.Height - _height) / 2;
+                _x += (maxClientSize.Height - _height) / 2;
             else
                 _height = maxClientSize.Height - 2 * panelMargin;
 
@@ -93,11 +93,12 @@ namespace CalriTia.ReprintedForm
             if (selected == null)
                 return;
 
-            // Writing to the bound object refreshes the property text boxes through
-            // bindingSource_tb.
+            // Writing to the bound object, then resetting bindingSource_tb, refreshes the property
+            // text boxes (Mono's currency manager pushes nothing on an item change alone).
             _selectedItem.Name = selected.Name;
             _selectedItem.Left = selected.Left;
             _selectedItem.Top = selected.Top;
+            bindingSource_tb.ResetBindings(false);
         }
 
         #region control manage
@@ -108,6 +109,7 @@ namespace CalriTia.ReprintedForm
             txt.Multiline = true;
             txt.BackColor = System.Drawing.Color.LightCyan;
             txt.Text = text;
+            txt.Font = font;
             txt.Name = name;
             txt.Size = size;
             txt.Location = location;
@@ -126,7 +128,7 @@ namespace CalriTia.ReprintedForm
             // Item positions are stored unscaled, so they are scaled and then offset by the
             // current scroll, because child locations are relative to the scrolled view.
             foreach (PrintFormItem item in form.Items)
-                AddTextBox(item.Name, item.Text, _form.Font, new Point((int)(item.Left * scaleValue - pnDraw.HorizontalScroll.Value), (int)(item.Top * scaleValue - pnDraw.VerticalScroll.Value)), new Size(item.Width, item.Height)); //스케일값 적용
+                AddTextBox(item.Name, item.Text, _form.Font, new Point((int)(item.Left * scaleValue - pnDraw.HorizontalScroll.Value), (int)(item.Top * scaleValue - pnDraw.VerticalScroll.Value)), new Size((int)(item.Width * scaleValue), (int)(item.Height * scaleValue))); //스케일값 적용
 
             // The picture box is added after the text boxes so that it ends up beneath them.
             pnDraw.Controls.Add(pictureBox_medicalForm);
@@ -376,10 +378,9 @@ namespace CalriTia.ReprintedForm
                 // by the scale. With Left 200, scroll 100 and scale 2, 150 is stored.
                 temp.Left = (int)(((textbox.Left + pnDraw.HorizontalScroll.Value) * (1 / scaleValue)));
                 temp.Top = (int)(((textbox.Top + pnDraw.VerticalScroll.Value) * (1 / scaleValue)));
-                // Width and Height are saved as shown on screen and are not divided by the scale,
-                // unlike Left and Top.
-                temp.Width = textbox.Width;
-                temp.Height = textbox.Height;
+                // Width and Height are divided by the scale like Left and Top.
+                temp.Width = (int)(textbox.Width / scaleValue);
+                temp.Height = (int)(textbox.Height / scaleValue);
                 items.Add(temp);
             }
 

@@ -130,6 +130,7 @@ namespace CalriTia.ReprintedForm
             t.Multiline = true;
             t.BackColor = Color.LightCyan;
             t.Text = name;
+            t.Font = font;
             t.Size = size;
             t.Location = location;
             pnDraw.Controls.Add(t);
@@ -165,7 +166,7 @@ namespace CalriTia.ReprintedForm
             //
             foreach (System.Windows.Forms.Control c in pnDraw.Controls.OfType<TextBox>())
             {
-                sb.AppendFormat("{0} Left:{1} Top:{2}", c.Name, c.Left, c.Top);
+                sb.AppendFormat("{0} Left:{1} Top:{2}", c.Text, c.Left, c.Top);
                 sb.Append(Environment.NewLine);
             }
             MessageBox.Show(sb.ToString());
@@ -188,7 +189,7 @@ namespace CalriTia.ReprintedForm
             int scrollWidth = 16;
             // Panel location
             int hClient = pnButtons.Height + hMargin;
-            int wClient = hMargin;
+            int wClient = propertyGrid1.Width + hMargin;
             // Panel size
             int minPanelWidth = PanelSize.Width + 2 * hMargin + scrollWidth;
             int minPanelHeight = PanelSize.Height + 2 * hMargin + scrollWidth;
@@ -197,7 +198,7 @@ namespace CalriTia.ReprintedForm
 
             if (rest.Width > minPanelWidth)
             {
-                wClient = (rest.Width - minPanelWidth) / 2;
+                wClient += (rest.Width - minPanelWidth) / 2;
             }
             else
             {
@@ -206,7 +207,7 @@ namespace CalriTia.ReprintedForm
 
             if (rest.Height > minPanelHeight)
             {
-                hClient = (rest.Height - minPanelHeight) / 2;
+                hClient += (rest.Height - minPanelHeight) / 2;
             }
             else
             {
