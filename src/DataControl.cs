@@ -201,6 +201,7 @@ namespace CalriTia
                 else
                     pi.SetValue(_itemSource, null, null);
             }
+            e.Value = pi.GetValue(_itemSource, null);
         }
         protected virtual void OnDataSourceChanged()
         {

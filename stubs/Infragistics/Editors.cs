@@ -12,15 +12,27 @@ namespace Infragistics.Win.UltraWinEditors
         public bool Enabled { get; set; } = true;
     }
 
-    // Hosts a TextBox; its key presses and text changes are raised as the editor's own.
+    // Hosts a TextBox in its Controls; the box's key-downs (same arguments) and text changes are raised
+    // as the editor's own. The editors with a Value show it as the text and read typed text back
+    // (empty or unreadable text is DBNull), raising ValueChanged either way so a Binding follows it.
     public class TextEditorControlBase : UserControl
     {
         readonly TextBox _textBox = new TextBox { Dock = DockStyle.Fill };
+        object _value = DBNull.Value;
+        bool _showing;
 
         public TextEditorControlBase()
         {
             _textBox.KeyDown += (s, e) => OnKeyDown(e);
-            _textBox.TextChanged += (s, e) => OnTextChanged(e);
+            _textBox.TextChanged += (s, e) =>
+            {
+                if (!_showing)
+                {
+                    _value = _textBox.Text == "" ? DBNull.Value : ParseText(_textBox.Text);
+                    OnValueChanged(e);
+                }
+                OnTextChanged(e);
+            };
             Controls.Add(_textBox);
         }
 
@@ -30,43 +42,76 @@ namespace Infragistics.Win.UltraWinEditors
         public int SelectionLength { get => _textBox.SelectionLength; set => _textBox.SelectionLength = value; }
         public List<EditorButton> ButtonsLeft { get; } = new List<EditorButton>();
         public List<EditorButton> ButtonsRight { get; } = new List<EditorButton>();
+
+        internal object EditorValue
+        {
+            get => _value;
+            set
+            {
+                _showing = true;
+                _textBox.Text = Convert.ToString(value);
+                _showing = false;
+                _value = value ?? DBNull.Value;
+                OnValueChanged(EventArgs.Empty);
+            }
+        }
+
+        internal virtual object ParseText(string text) => text;
+        internal virtual void OnValueChanged(EventArgs e) { }
     }
 
     public class UltraTextEditor : TextEditorControlBase { }
 
     public class UltraNumericEditor : TextEditorControlBase
     {
-        object _value;
-
         public bool Nullable { get; set; }
         public IEditorDataFilter DataFilter { get; set; }
+        public event EventHandler ValueChanged;
 
-        // The data filter converts the owner's value for display and the shown value back for the owner.
+        // A value set passes through the data filter towards the editor, a value read back towards its owner.
         public object Value
         {
-            get => DataFilter == null ? _value : DataFilter.Convert(new EditorDataFilterConvertArgs(ConversionDirection.EditorToOwner, _value));
-            set
-            {
-                _value = DataFilter == null ? value : DataFilter.Convert(new EditorDataFilterConvertArgs(ConversionDirection.OwnerToEditor, value));
-                Text = Convert.ToString(_value);
-            }
+            get => DataFilter == null ? EditorValue : DataFilter.Convert(new EditorDataFilterConvertArgs(ConversionDirection.EditorToOwner, EditorValue));
+            set => EditorValue = DataFilter == null ? value : DataFilter.Convert(new EditorDataFilterConvertArgs(ConversionDirection.OwnerToEditor, value));
         }
+
+        internal override object ParseText(string text) => decimal.TryParse(text, out decimal number) ? number : (object)DBNull.Value;
+        internal override void OnValueChanged(EventArgs e) => ValueChanged?.Invoke(this, e);
     }
 
     public class UltraDateTimeEditor : TextEditorControlBase
     {
-        object _value;
         public string MaskInput { get; set; }
-        public object Value { get => _value; set { _value = value; Text = Convert.ToString(value); } }
+        public event EventHandler ValueChanged;
+        public object Value { get => EditorValue; set => EditorValue = value; }
+        internal override object ParseText(string text) => DateTime.TryParse(text, out DateTime date) ? date : (object)DBNull.Value;
+        internal override void OnValueChanged(EventArgs e) => ValueChanged?.Invoke(this, e);
     }
 
     public class UltraComboEditor : TextEditorControlBase
     {
-        object _value;
-        public object Value { get => _value; set { _value = value; Text = Convert.ToString(value); } }
+        public event EventHandler ValueChanged;
+        public object Value { get => EditorValue; set => EditorValue = value; }
+        internal override void OnValueChanged(EventArgs e) => ValueChanged?.Invoke(this, e);
     }
 
-    public class UltraCheckEditor : CheckBox { }
+    // CheckedValue is the check state as a value: true, false, or DBNull for the third state.
+    public class UltraCheckEditor : CheckBox
+    {
+        public event EventHandler CheckedValueChanged;
+
+        public object CheckedValue
+        {
+            get => CheckState == CheckState.Indeterminate ? DBNull.Value : (object)Checked;
+            set => CheckState = value is bool b ? (b ? CheckState.Checked : CheckState.Unchecked) : CheckState.Indeterminate;
+        }
+
+        protected override void OnCheckStateChanged(EventArgs e)
+        {
+            base.OnCheckStateChanged(e);
+            CheckedValueChanged?.Invoke(this, e);
+        }
+    }
 }
 
 namespace Infragistics.Win.UltraWinGrid
@@ -74,7 +119,6 @@ namespace Infragistics.Win.UltraWinGrid
     public class UltraCombo : ComboBox
     {
         public bool ReadOnly { get; set; }
-        public object Value { get => SelectedItem; set => SelectedItem = value; }
         public List<Infragistics.Win.UltraWinEditors.EditorButton> ButtonsLeft { get; } = new List<Infragistics.Win.UltraWinEditors.EditorButton>();
         public List<Infragistics.Win.UltraWinEditors.EditorButton> ButtonsRight { get; } = new List<Infragistics.Win.UltraWinEditors.EditorButton>();
     }
