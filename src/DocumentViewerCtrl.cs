@@ -734,6 +734,7 @@ namespace CalriTia
             {
                 try
                 {
+                    HideControls();
                     lbInfo.SendToBack();
                     CursorEx c = new CursorEx();
 

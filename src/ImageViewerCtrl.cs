@@ -15,7 +15,7 @@ namespace CalriTia
 
         #region Variables
         private Bitmap _image;
-        private Bitmap _rotated;
+        private int _turns;
         private Image _initialImage;
         private double _zoom = 1;
         private Point _origin;
@@ -55,18 +55,18 @@ namespace CalriTia
             get { return _image; }
             set
             {
-                DropRotation();
                 _image = value;
+                _turns = 0;
                 _origin = Point.Empty;
                 _fitting = true;
                 UpdateView();
             }
         }
 
-        // The image as shown now: a rotated copy once the image was rotated.
+        // The image as shown now, rotation included: rotation turns the bitmap itself.
         public Bitmap CurrentImage
         {
-            get { return _rotated ?? _image; }
+            get { return _image; }
         }
 
         public string FileName { get; set; }
@@ -143,7 +143,9 @@ namespace CalriTia
         // Actual size, first orientation.
         public void RestoreOrigineImage()
         {
-            DropRotation();
+            if (_image != null && _turns != 0)
+                _image.RotateFlip((RotateFlipType)(4 - _turns));
+            _turns = 0;
             _origin = Point.Empty;
             SetZoom(1, Point.Empty);
         }
@@ -157,31 +159,22 @@ namespace CalriTia
 
         public void RotateLeft()
         {
-            Rotate(RotateFlipType.Rotate270FlipNone);
+            Rotate(RotateFlipType.Rotate270FlipNone, 3);
         }
 
         public void RotateRight()
         {
-            Rotate(RotateFlipType.Rotate90FlipNone);
+            Rotate(RotateFlipType.Rotate90FlipNone, 1);
         }
 
-        private void Rotate(RotateFlipType type)
+        // Quarter turns to the right are counted so the first orientation can be restored.
+        private void Rotate(RotateFlipType type, int quarterTurns)
         {
             if (_image == null)
                 return;
-            if (_rotated == null)
-                _rotated = (Bitmap)_image.Clone();
-            _rotated.RotateFlip(type);
+            _image.RotateFlip(type);
+            _turns = (_turns + quarterTurns) % 4;
             UpdateView();
-        }
-
-        private void DropRotation()
-        {
-            if (_rotated != null)
-            {
-                _rotated.Dispose();
-                _rotated = null;
-            }
         }
 
         // Keeps the image point under anchor (a point of the view) in place.
@@ -334,12 +327,5 @@ namespace CalriTia
                 SetZoom(e.Delta > 0 ? _zoom * 1.25 : _zoom / 1.25, e.Location);
         }
         #endregion
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-                DropRotation();
-            base.Dispose(disposing);
-        }
     }
 }

@@ -28,9 +28,13 @@ namespace FreeImageAPI
             _image.SelectActiveFrame(_dimension, frameIndex);
         }
 
+        // Keeps the file's resolution (96 dpi when it names none), which a plain copy here loses.
         public Bitmap ToBitmap()
         {
-            return new Bitmap(_image);
+            Bitmap bitmap = new Bitmap(_image);
+            bitmap.SetResolution(_image.HorizontalResolution > 0 ? _image.HorizontalResolution : 96,
+                _image.VerticalResolution > 0 ? _image.VerticalResolution : 96);
+            return bitmap;
         }
 
         public void Dispose()
