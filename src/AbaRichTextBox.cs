@@ -84,6 +84,7 @@ namespace CalriTia
                 adapter.Text = CHECKED;
             else
                 adapter.Text = UNCHECKED;
+            adapter.Checked = check;
 
 		    adapter.Enabled = true;
 

@@ -29,6 +29,21 @@ namespace CalriTia
         }
 
         /// <summary>
+        /// Mono counts a line break in a selection as two characters, and can leave a selection
+        /// empty when its length is set after another selection; so the length is read from the
+        /// selected text and set from an empty selection.
+        /// </summary>
+        public override int SelectionLength
+        {
+            get { return this.SelectedText.Length; }
+            set
+            {
+                base.SelectionLength = 0;
+                base.SelectionLength = value;
+            }
+        }
+
+        /// <summary>
         /// Position of the first occurrence of find at or after start, or -1; the selection is left
         /// as it is.
         /// </summary>

@@ -54,9 +54,7 @@ namespace CalriTia
                     for (int k = index - 1; k >= 0; k--)
                     {
                         caret = FindText(ProgressText.Keywords[k], 0);
-                        // A match at position zero is passed over here, so an earlier section that
-                        // starts the text is not used as an anchor.
-                        if (caret > 0)
+                        if (caret >= 0)
                         {
                             // Adding the length of the section including its keyword moves the
                             // caret to the end of that earlier section.
@@ -146,14 +144,13 @@ namespace CalriTia
 
         /// <summary>
         /// Returns the text from this keyword up to the earliest other keyword found after it, or
-        /// to the end; empty when the keyword is missing or sits at position zero. The selection is
-        /// changed as a side effect.
+        /// to the end; empty when the keyword is missing. The selection is changed as a side effect.
         /// </summary>
         public string GetTextByKey(string keyword, bool includeKeyword, bool getRtf = false)
         {
             string ret = string.Empty;
             int start = FindText(keyword, 0);
-            if (start > 0)
+            if (start >= 0)
             {
                 int searchStart = start + 1;
                 int next = -1;

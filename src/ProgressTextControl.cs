@@ -412,7 +412,7 @@ namespace CalriTia
                     for (i = index - 1; i >= 0; i--)
                     {
                         position = this.FindText(ProgressText.Keywords[i]);
-                        if (position > 0)
+                        if (position >= 0)
                         {
                             position += this.GetTextByKey(ProgressText.Keywords[i], true).Length;
                             break;

@@ -51,6 +51,7 @@ namespace TXTextControl
             field.Start = at;
             field.Owner = owner;
             List.Add(field);
+            owner.RaiseTextFieldCreated(field);
         }
 
         // The text from start to end became delta characters longer.

@@ -23,28 +23,49 @@ namespace TXTextControl
         }
     }
 
+    // Nobody edits the footer by hand, so it keeps no selection of its own: asked for its
+    // Selection, it selects all of its text.
     public class HeaderFooter
     {
         private readonly TextControl box = new TextControl();
 
-        public Selection Selection { get { return new Selection(box); } }
-        public PageNumberFieldCollection PageNumberFields { get; } = new PageNumberFieldCollection();
+        public HeaderFooter() { PageNumberFields = new PageNumberFieldCollection(box); }
+
+        public Selection Selection
+        {
+            get
+            {
+                box.SelectAll();
+                return new Selection(box);
+            }
+        }
+
+        public PageNumberFieldCollection PageNumberFields { get; private set; }
     }
 
-    // The number and its format would only matter when the footer is shown.
+    // Shows its start number, in Arabic numbers.
     public class PageNumberField : TextField
     {
-        public PageNumberField(int startNumber, NumberFormat format) { }
+        internal readonly string Text;
+        public PageNumberField(int startNumber, NumberFormat format) { Text = startNumber.ToString(); }
         public bool Deleteable { get; set; }
     }
 
     public class PageNumberFieldCollection
     {
+        private readonly TextControl box;
         private readonly List<PageNumberField> fields = new List<PageNumberField>();
 
-        public void Add(PageNumberField field) { fields.Add(field); }
+        internal PageNumberFieldCollection(TextControl box) { this.box = box; }
 
-        // The holder keeps no text of its fields, so there is no text to keep or remove.
+        // Puts the number in at the footer's caret.
+        public void Add(PageNumberField field)
+        {
+            box.SelectedText = field.Text;
+            fields.Add(field);
+        }
+
+        // Forgets the fields; callers only keep their text (removeText false).
         public void Clear(bool removeText) { fields.Clear(); }
     }
 }

@@ -123,12 +123,12 @@ namespace TXTextControl
         // Replaces the selection with the RTF; the caret ends after it.
         public void Load(string text, StringStreamType type)
         {
-            box.SelectedRtf = text;
+            box.LoadAtSelection(text);
         }
 
         public void Save(out string text, StringStreamType type)
         {
-            text = box.SelectedRtf;
+            text = TextControl.WrittenRtf(box.SelectedRtf, box.SelectedText);
         }
     }
 

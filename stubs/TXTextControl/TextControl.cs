@@ -107,6 +107,30 @@ namespace TXTextControl
             set { Select(value.Position, 0); }
         }
 
+        // Mono's RichTextBox raises no TextChanged when its RTF is set.
+        public new string Rtf
+        {
+            get { return base.Rtf; }
+            set
+            {
+                base.Rtf = value;
+                OnTextChanged(EventArgs.Empty);
+            }
+        }
+
+        // Mono's RichTextBox counts a line break in a selection as two characters, and can leave
+        // a selection empty when its length is set after another selection; so the length is
+        // read from the selected text and set from an empty selection.
+        public override int SelectionLength
+        {
+            get { return SelectedText.Length; }
+            set
+            {
+                base.SelectionLength = 0;
+                base.SelectionLength = value;
+            }
+        }
+
         public PageCollection GetPages() { return new PageCollection(this); }
 
         public int Find(string text, int start, FindOptions options)
@@ -131,7 +155,7 @@ namespace TXTextControl
         public void Save(out string text, StringStreamType type)
         {
             // Callers only save RTF.
-            text = Rtf;
+            text = WrittenRtf(Rtf, Text);
         }
 
         public void Load(Stream stream, StreamType type, LoadSettings settings)
@@ -225,6 +249,55 @@ namespace TXTextControl
             ApplicationFields.Shift(start, start + length, text.Length - length, field);
         }
 
+        internal void RaiseTextFieldCreated(ApplicationField field)
+        {
+            TextFieldCreated?.Invoke(this, new TextFieldEventArgs(field));
+        }
+
+        // Mono's RichTextBox can end the RTF it writes with one paragraph break more than the text
+        // has line breaks; that one goes, so the RTF reads back as the same text.
+        internal static string WrittenRtf(string rtf, string text)
+        {
+            if (Regex.Matches(rtf, @"\\par(?![a-z])").Count <= text.Count(c => c == '\n')) return rtf;
+            return Regex.Replace(rtf, @"\\par(?![a-z])(?!.*\\par(?![a-z]))", "", RegexOptions.Singleline);
+        }
+
+        // Replaces the selection with the RTF; the caret ends after it. Mono's RichTextBox puts
+        // RTF of several paragraphs in mid-text with the rest of the line in the wrong place, so
+        // the text after the selection is taken off, the RTF goes in at the end and that text is
+        // put back as RTF. Mono drops the breaks of table cells, so each cell but a row's last
+        // ends in a tab.
+        internal void LoadAtSelection(string rtf)
+        {
+            rtf = Regex.Replace(Regex.Replace(rtf, @"\\cell\s*(?=\\row(?![a-z]))", ""), @"\\cell(?![a-z])", "\\tab");
+            int at = SelectionStart, end = at + SelectionLength, length = TextLength;
+            ownEdit = true;
+            CaretAt = -1;
+            Select(end, length - end);
+            string tail = SelectedText.Length > 0 ? WrittenRtf(SelectedRtf, SelectedText) : null;
+            Select(at, length - at);
+            SelectedText = "";
+            SelectedRtf = rtf;
+            int caret = TextLength;
+            Select(caret, 0);
+            if (tail != null)
+            {
+                // After a paragraph break that ends the RTF, Mono would put the tail on the line
+                // before it; put in again as plain text, the break takes the tail right.
+                if (Text.EndsWith("\n"))
+                {
+                    Select(caret - 1, 1);
+                    SelectedText = "";
+                    SelectedText = "\n";
+                    Select(caret, 0);
+                }
+                SelectedRtf = tail;
+            }
+            Select(caret, 0);
+            ownEdit = false;
+            ApplicationFields.Shift(at, end, TextLength - length, null);
+        }
+
         // The format set at the caret while nothing was selected.
         internal bool HasCaretFormat { get { return SelectionLength == 0 && SelectionStart == CaretAt; } }
 
@@ -250,6 +323,19 @@ namespace TXTextControl
                 Select(caret, 0);
             }
             base.OnTextChanged(e);
+        }
+
+        // Mono's RichTextBox gives typed text the format set at an empty selection, so a format
+        // kept at the caret is handed to it just before a typed character goes in.
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            if (HasCaretFormat)
+            {
+                CaretAt = -1;
+                SelectionFont = CaretFont;
+                SelectionColor = CaretColor;
+            }
+            base.OnKeyPress(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)

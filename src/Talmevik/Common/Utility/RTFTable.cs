@@ -239,7 +239,7 @@ namespace Talmevik.Common.Utility
                         if (htColumnSizes.Contains(dc.ColumnName))
                         {
                             // get the cell, replacing any newlines (often found in MemCell) with a rtf compatible paragraph
-                            sbBuildRow.Append(" " + dt.Rows[x][dc.ColumnName].ToString().Replace("\n", "\\par") + "\\cell");
+                            sbBuildRow.Append(" " + dt.Rows[x][dc.ColumnName].ToString().Replace("\n", "\\par ") + "\\cell");
                         }
                     }
                     sbBuildRow.Append("\\row");
@@ -456,7 +456,7 @@ namespace Talmevik.Common.Utility
                         if (htColumnSizes.Contains(dc.ColumnName))
                         {
                             // get the cell, replacing any newlines (often found in MemCell) with a rtf compatible paragraph
-                            sbBuildRow.Append(" " + dt.Rows[x][dc.ColumnName].ToString().Replace("\n", "\\par") + "\\cell");
+                            sbBuildRow.Append(" " + dt.Rows[x][dc.ColumnName].ToString().Replace("\n", "\\par ") + "\\cell");
                         }
                     }
                     sbBuildRow.Append("\\row");
