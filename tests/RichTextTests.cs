@@ -62,8 +62,8 @@ namespace CalriTia.Tests
                 Assert.Equal("\nHistory:\nSmoker\nAsthma", notes.GetTextByKey(PT.HistoryNote, true));
                 notes.AddNotes(PT.Allergies, "Penicillin", false);
                 notes.UpdateText(PT.HistoryNote, "Ex-smoker", false);
-                notes.AppendText("Call back", "Phone");
-                string text = "\nHistory:\nEx-smoker\n\nAllergies:\nPenicillin\nEntry appended:\nPhone\nCall back";
+                notes.AppendText("Call back \u2013 Mon", "Phone");
+                string text = "\nHistory:\nEx-smoker\n\nAllergies:\nPenicillin\nEntry appended:\nPhone\nCall back \u2013 Mon";
                 Assert.Equal(text, notes.Text);
                 Assert.Equal("Ex-smoker\n", notes.GetTextByKey(PT.HistoryNote, false));
                 Assert.Equal(text.IndexOf("Phone"), notes.FindText("Phone"));

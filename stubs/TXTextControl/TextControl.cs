@@ -254,10 +254,14 @@ namespace TXTextControl
             TextFieldCreated?.Invoke(this, new TextFieldEventArgs(field));
         }
 
-        // Mono's RichTextBox can end the RTF it writes with one paragraph break more than the text
-        // has line breaks; that one goes, so the RTF reads back as the same text.
+        // Mono's RichTextBox writes a character above U+00FF as \' with all its hex digits, which
+        // reads back as other characters, and can end its RTF with one paragraph break more than
+        // the text has; such characters are written as \u and that break goes, so the RTF reads
+        // back as the same text.
         internal static string WrittenRtf(string rtf, string text)
         {
+            foreach (char c in text.Where(c => c > 0xFF).Distinct().OrderByDescending(c => c))
+                rtf = rtf.Replace("\\'" + ((int)c).ToString("X"), "\\uc1\\u" + (short)c + "?");
             if (Regex.Matches(rtf, @"\\par(?![a-z])").Count <= text.Count(c => c == '\n')) return rtf;
             return Regex.Replace(rtf, @"\\par(?![a-z])(?!.*\\par(?![a-z]))", "", RegexOptions.Singleline);
         }
