@@ -104,14 +104,14 @@ namespace CalriTia.Tests
             Ui.Show((Control)notes, form =>
             {
                 notes.AddNotes(PT.GeneralNote, "g", false);
-                notes.AddNotes(PT.ExaminationNote, "e", false);
+                notes.AddNotes(PT.ExaminationNote, "e12\n", false);
                 notes.AddNotes(PT.HistoryNote, "h", false);
                 notes.AddNotes(PT.Allergies, "a", false);
                 notes.AddNotes(PT.GeneralNote, "g2", false);
                 string[] order = Regex.Matches(notes.Text, @"^\w[\w ]*:$", RegexOptions.Multiline).Cast<Match>().Select(m => m.Value).ToArray();
                 Assert.Equal(new[] { "General info:", "History:", "Examination:", "Allergies:" }, order);
                 Assert.Equal("g\ng2", notes.GetTextByKey(PT.GeneralNote, false).TrimEnd('\n'));
-                Assert.Equal("e", notes.GetTextByKey(PT.ExaminationNote, false).TrimEnd('\n'));
+                Assert.Equal("e12", notes.GetTextByKey(PT.ExaminationNote, false).TrimEnd('\n'));
             });
         }
 
