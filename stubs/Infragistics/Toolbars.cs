@@ -1,6 +1,6 @@
 // Stand-in for Infragistics' toolbars manager (Infragistics.Win.UltraWinToolbars): the manager
 // component, its toolbars, button tools with shared and per-toolbar properties, and dock areas;
-// only the members CalriTia uses.
+// only the members CalriTia uses. The toolbars show as one WinForms ToolStrip.
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -23,6 +23,9 @@ namespace Infragistics.Win.UltraWinToolbars
 
     public class UltraToolbarsManager : Component, ISupportInitialize
     {
+        ToolStrip _strip;
+        bool _visible = true;
+
         public UltraToolbarsManager() { Toolbars = new ToolbarsCollection(this); }
         public UltraToolbarsManager(IContainer container) : this() { container.Add(this); }
 
@@ -35,10 +38,50 @@ namespace Infragistics.Win.UltraWinToolbars
         public Size ImageSizeSmall { get; set; }
         public int ShowFullMenusDelay { get; set; }
         public ToolbarStyle Style { get; set; }
-        public bool Visible { get; set; } = true;
+
+        public bool Visible
+        {
+            get => _visible;
+            set
+            {
+                _visible = value;
+                if (_strip != null) _strip.Visible = value;
+            }
+        }
 
         public void BeginInit() { }
-        public void EndInit() { }
+
+        // Puts a tool strip into DockWithinContainer with each toolbar's tools in order; a tool that
+        // starts a group gets a separator before it, and its shared properties show at once.
+        public void EndInit()
+        {
+            if (DockWithinContainer == null || _strip != null) return;
+            _strip = new ToolStrip { Visible = _visible, Dock = DockStyle.Top };
+            if (!ImageSizeSmall.IsEmpty) _strip.ImageScalingSize = ImageSizeSmall;
+            foreach (UltraToolbar toolbar in Toolbars)
+                foreach (ToolBase tool in toolbar.Tools)
+                {
+                    SharedProps props = tool.SharedProps;
+                    if (tool.InstanceProps.IsFirstInGroup && _strip.Items.Count > 0) _strip.Items.Add(new ToolStripSeparator());
+                    ToolStripButton button = new ToolStripButton(props.Caption, props.AppearancesSmall.Appearance?.Image);
+                    if (toolbar.Settings.CaptionPlacement == TextPlacement.BelowImage) button.TextImageRelation = TextImageRelation.ImageAboveText;
+                    button.Click += (s, e) =>
+                    {
+                        if (tool is StateButtonTool state) state.Checked = !state.Checked;
+                        ToolClick?.Invoke(this, new ToolClickEventArgs(tool));
+                    };
+                    Action show = () =>
+                    {
+                        button.Enabled = props.Enabled;
+                        button.Visible = props.Visible;
+                        button.Checked = props.Checked;
+                    };
+                    props.Changed += show;
+                    show();
+                    _strip.Items.Add(button);
+                }
+            DockWithinContainer.Controls.Add(_strip);
+        }
     }
 
     public class ToolbarsCollection : Collection<UltraToolbar>
@@ -105,15 +148,26 @@ namespace Infragistics.Win.UltraWinToolbars
         public Appearance Appearance { get; set; }
     }
 
+    // A change of Visible, Enabled or a state button's Checked shows on the strip at once.
     public class SharedProps
     {
+        bool _visible = true, _enabled = true, _checked;
+        internal event Action Changed;
+
         public ToolAppearances AppearancesSmall { get; } = new ToolAppearances();
         public string Caption { get; set; }
         public ToolDisplayStyle DisplayStyle { get; set; }
         public string ToolTipTitle { get; set; }
         public string ToolTipText { get; set; }
-        public bool Visible { get; set; } = true;
-        public bool Enabled { get; set; } = true;
+        public bool Visible { get => _visible; set => Set(ref _visible, value); }
+        public bool Enabled { get => _enabled; set => Set(ref _enabled, value); }
+        internal bool Checked { get => _checked; set => Set(ref _checked, value); }
+
+        void Set(ref bool field, bool value)
+        {
+            field = value;
+            Changed?.Invoke();
+        }
     }
 
     public class InstanceProps
@@ -149,9 +203,15 @@ namespace Infragistics.Win.UltraWinToolbars
     public class StateButtonTool : ToolBase
     {
         public StateButtonTool(string key, string groupKey) : base(key) { }
-        public bool Checked { get; set; }
+
+        public bool Checked
+        {
+            get => SharedProps.Checked;
+            set => SharedProps.Checked = value;
+        }
     }
 
+    // The manager's tool strip stands for the docked toolbars, so the area itself takes no room.
     public class UltraToolbarsDockArea : Control
     {
         DockedPosition _position;
@@ -167,5 +227,7 @@ namespace Infragistics.Win.UltraWinToolbars
                 Dock = value == DockedPosition.Top ? DockStyle.Top : value == DockedPosition.Bottom ? DockStyle.Bottom : value == DockedPosition.Left ? DockStyle.Left : DockStyle.Right;
             }
         }
+
+        protected override void SetBoundsCore(int x, int y, int width, int height, BoundsSpecified specified) => base.SetBoundsCore(x, y, 0, 0, specified);
     }
 }

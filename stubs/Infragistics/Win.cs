@@ -24,10 +24,10 @@ namespace Infragistics.Win
     // A node of the grid's element tree: a rectangle, the object it shows and its child elements.
     public class UIElement
     {
-        public Rectangle Rect { get; set; }
-        public object Context { get; set; }
-        public UIElement Parent { get; private set; }
-        public List<UIElement> ChildElements { get; } = new List<UIElement>();
+        public Rectangle Rect { get; internal set; }
+        internal object Context { get; set; }
+        internal UIElement Parent { get; private set; }
+        internal List<UIElement> ChildElements { get; } = new List<UIElement>();
 
         internal void Add(UIElement child)
         {

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinGrid;
+using Talmevik.Common;
+using Talmevik.Core.Gui;
+using Xunit;
+
+namespace CalriTia.Tests
+{
+    public class GridTests
+    {
+        public class Person
+        {
+            public string Name { get; set; }
+            public int Age { get; set; }
+            public bool Selected { get; set; }
+        }
+
+        public class Sms : ISMSMessage
+        {
+            public string Phone { get; set; }
+            public string Message { get; set; }
+            public DateTime CreatedDate { get; set; }
+            public DateTime Timestamp { get; set; }
+            public string Direction { get; set; }
+        }
+
+        class People : GridView
+        {
+            public int Saves, Cancels, Refreshes;
+            public Exception SaveError;
+
+            public People(bool edit)
+            {
+                _canEdit = _canAddNew = _canDelete = edit;
+                ultraToolbarsManager1.Tools["tbDelete"].SharedProps.Visible = edit;
+            }
+
+            public UltraGrid Grid => _ultraGrid;
+            public override void SaveData() { Saves++; if (SaveError != null) throw SaveError; }
+            public override void CancelData() => Cancels++;
+            public override void RefreshData() => Refreshes++;
+        }
+
+        class Picker : ReadOnlyGridView
+        {
+            public List<string> Calls = new List<string>();
+            protected override void AddNewItem() => Calls.Add("add");
+            protected override void DeleteItem() => Calls.Add("delete");
+            protected override void EditItem() => Calls.Add("edit");
+        }
+
+        static List<Person> Persons(int count) => Enumerable.Range(1, count).Select(i => new Person { Name = "P" + i, Age = 20 + i }).ToList();
+
+        static UltraGrid GridOf(Control view) => Ui.All(view).OfType<UltraGrid>().First();
+
+        static ToolStripItem Tool(Control view, string text) => Ui.All(view).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == text);
+
+        static bool[] Navigation(Control view) => new[] { "First", "Prev", "Next", "Last" }.Select(t => Tool(view, t).Enabled).ToArray();
+
+        static Point At(UltraGrid grid, object item, string key)
+        {
+            UltraGridRow row = grid.Rows.First(r => r.ListObject == item);
+            Rectangle rect = grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), row.Cells[key]).Rect;
+            return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
+        }
+
+        static void Key(Control control, Keys key)
+        {
+            Call(control, "OnKeyDown", new KeyEventArgs(key));
+            if (key == Keys.Enter) Call(control, "OnKeyPress", new KeyPressEventArgs('\r'));
+        }
+
+        static void Call(Control control, string method, EventArgs e) =>
+            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
+
+        // Clicks a cell and types into the editor it opens, then presses Enter.
+        static void Type(UltraGrid grid, object item, string key, string text)
+        {
+            Ui.Mouse(grid, "OnMouseDown", At(grid, item, key));
+            TextBox editor = Ui.All(grid).OfType<TextBox>().First(t => t.Visible);
+            editor.Text = text;
+            Key(editor, Keys.Enter);
+        }
+
+        // Holds Shift in Mono's keyboard state, as a pressed key leaves it, for Control.ModifierKeys.
+        static void Shift(bool down)
+        {
+            const BindingFlags any = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+            object driver = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", any).GetValue(null);
+            object keyboard = driver.GetType().GetField("Keyboard", any).GetValue(driver);
+            ((byte[])keyboard.GetType().GetField("key_state_table", any).GetValue(keyboard))[(int)Keys.ShiftKey] = (byte)(down ? 0x80 : 0);
+        }
+
+        [Fact]
+        public void GridViewBrowsesAListAndRunsItsToolbar()
+        {
+            People view = new People(false);
+            List<Person> rows = Persons(5);
+            int changes = 0, picks = 0;
+            view.CurrentItemChanged += (s, e) => changes++;
+            view.ItemSelected += (s, e) => picks++;
+            GridView.ShowFilterRow = true;
+            try
+            {
+                Ui.Show(view, form =>
+                {
+                    view.DataSource = rows;
+                    UltraGrid grid = view.Grid;
+                    Assert.Same(rows[0], view.CurrentItem);
+                    Assert.True(grid.ActiveRow.Selected);
+                    Assert.Equal(new[] { false, false, true, true }, Navigation(view));
+                    Assert.Equal(5, view.ItemCount);
+                    Assert.Equal("5 Items", view.StatusBarInfo);
+
+                    changes = 0;
+                    Tool(view, "Next").PerformClick();
+                    Assert.Same(rows[1], view.CurrentItem);
+                    Assert.Equal(1, changes);
+                    Tool(view, "Last").PerformClick();
+                    Assert.Same(rows[4], view.CurrentItem);
+                    Assert.Equal(new[] { true, true, false, false }, Navigation(view));
+                    Tool(view, "First").PerformClick();
+                    Assert.Same(rows[0], view.CurrentItem);
+
+                    Ui.Mouse(grid, "OnMouseDown", At(grid, rows[2], "Age"), MouseButtons.Right);
+                    Assert.Same(rows[2], view.CurrentItem);
+                    Ui.Mouse(grid, "OnMouseDoubleClick", At(grid, rows[3], "Name"), clicks: 2);
+                    Key(grid, Keys.Enter);
+                    Assert.Equal(2, picks);
+
+                    view.SetInputOnFilterColumn("Name");
+                    TextBox editor = Ui.All(grid).OfType<TextBox>().First();
+                    Assert.True(editor.Focused);
+                    editor.Text = "p4";
+                    Key(editor, Keys.Enter);
+                    Assert.Same(rows[3], view.GetFirstVisibleRow().ListObject);
+                    Assert.Equal(2, grid.Rows.VisibleRowCount);
+
+                    Tool(view, "Filter").PerformClick();
+                    Assert.Null(grid.Rows.FilterRow);
+                    Tool(view, "Group").PerformClick();
+                    Assert.True(grid.DisplayLayout.GroupByBox.Hidden);
+                    Tool(view, "Refresh").PerformClick();
+                    Assert.Equal(1, view.Refreshes);
+                    Form preview = null;
+                    Ui.OnDialog(dialog => { preview = dialog; dialog.Close(); });
+                    Tool(view, "Print").PerformClick();
+                    Assert.IsType<PrintPreviewDialog>(preview);
+                });
+            }
+            finally
+            {
+                GridView.ShowFilterRow = false;
+            }
+        }
+
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void NavigationDisablesFirstAndPrevOnTheFirstRowAndNextAndLastOnTheLast(bool filterRow)
+        {
+            People view = new People(false);
+            Ui.Show(view, form =>
+            {
+                if (!filterRow) Tool(view, "Filter").PerformClick();
+                view.DataSource = Persons(3);
+                Assert.Equal(filterRow, view.Grid.Rows.FilterRow != null);
+                Assert.Equal(new[] { false, false, true, true }, Navigation(view));
+                Tool(view, "Next").PerformClick();
+                Assert.Equal(new[] { true, true, true, true }, Navigation(view));
+                Tool(view, "Next").PerformClick();
+                Assert.Equal(new[] { true, true, false, false }, Navigation(view));
+                Tool(view, "Prev").PerformClick();
+                Tool(view, "Prev").PerformClick();
+                Assert.Equal(new[] { false, false, true, true }, Navigation(view));
+            });
+        }
+
+        [Fact]
+        public void EditBarFollowsAddEditSaveCancelAndDelete()
+        {
+            People view = new People(true);
+            List<Person> rows = Persons(3);
+            Ui.Show(view, form =>
+            {
+                view.DataSource = rows;
+                UltraGrid grid = view.Grid;
+                Assert.False(view.IsEditing());
+
+                Tool(view, "Add").PerformClick();
+                Assert.Equal(4, rows.Count);
+                Assert.Same(rows[3], view.CurrentItem);
+                Assert.True(Tool(view, "Update").Enabled && Tool(view, "Cancel").Enabled);
+                Tool(view, "Update").PerformClick();
+                Assert.Equal(1, view.Saves);
+                Assert.False(Tool(view, "Update").Enabled || Tool(view, "Cancel").Enabled);
+
+                Type(grid, rows[0], "Name", "Zed");
+                Assert.Equal("Zed", rows[0].Name);
+                Assert.True(view.IsEditing());
+                Type(grid, rows[0], "Age", "old");
+                Assert.Equal(21, rows[0].Age);
+
+                view.SaveError = new Exception("disk full");
+                string caption = null;
+                Ui.OnDialog(dialog => { caption = dialog.Text; Ui.Click(dialog, "OK"); });
+                Tool(view, "Update").PerformClick();
+                Assert.Equal("Save change error", caption);
+                Assert.True(view.IsEditing());
+                view.SaveError = null;
+                Tool(view, "Cancel").PerformClick();
+                Assert.Equal(1, view.Cancels);
+                Assert.False(view.IsEditing());
+
+                Ui.Mouse(grid, "OnMouseDown", At(grid, rows[1], "Age"), MouseButtons.Right);
+                Person next = rows[2];
+                Ui.OnDialog(dialog => Ui.Click(dialog, "Yes"));
+                Tool(view, "Delete").PerformClick();
+                Assert.Equal(3, rows.Count);
+                Assert.Same(next, view.CurrentItem);
+                Ui.OnDialog(dialog => Ui.Click(dialog, "Cancel"));
+                Assert.False(view.FormClosing());
+                Ui.OnDialog(dialog => Ui.Click(dialog, "Yes"));
+                Assert.True(view.FormClosing());
+                Assert.False(view.IsEditing());
+            });
+        }
+
+        [Fact]
+        public void SmsViewShowsNewestFirstAndSelectsByItem()
+        {
+            SMSMessageView view = new SMSMessageView();
+            List<ISMSMessage> messages = Enumerable.Range(1, 3).Select(i => (ISMSMessage)new Sms
+            {
+                Phone = "555-" + i, Message = "Text " + i, CreatedDate = new DateTime(2024, 5, i), Timestamp = new DateTime(2024, 5, i, 9, 30, 0), Direction = "In"
+            }).ToList();
+            int changes = 0, picks = 0;
+            view.CurrentItemChanged += (s, e) => changes++;
+            view.ItemSelected += (s, e) => picks++;
+            Ui.Show(view, form =>
+            {
+                view.DataSource = messages;
+                UltraGrid grid = GridOf(view);
+                Assert.False(Ui.All(view).OfType<BindingNavigator>().First().Visible);
+                Assert.Equal(new[] { "Date", "Phone", "Message" }, grid.DisplayLayout.Bands[0].Columns.Where(c => !c.Hidden).OrderBy(c => c.Header.VisiblePosition).Select(c => c.Header.Caption));
+                Assert.Equal(new[] { messages[2], messages[1], messages[0] }, view.GetVisibleRows().Select(r => r.ListObject));
+                Assert.Same(messages[2], view.CurrentItem);
+                Assert.True(view.IsRowVisible(view.GetFirstVisibleRow()));
+
+                changes = 0;
+                view.SelectRowByItem(messages[0]);
+                Assert.Same(messages[0], view.CurrentItem);
+                Assert.True(changes > 0);
+                grid.DisplayLayout.Bands[0].ColumnFilters["Phone"].FilterConditions.Add(new FilterCondition(grid.DisplayLayout.Bands[0].Columns["Phone"], FilterComparisionOperator.NotEquals, "555-2"));
+                view.SelectRowByItem(messages[1]);
+                Assert.Same(messages[0], view.CurrentItem);
+
+                Key(grid, Keys.Enter);
+                Ui.Mouse(grid, "OnMouseDoubleClick", At(grid, messages[2], "Message"), clicks: 2);
+                Assert.Equal(2, picks);
+            });
+        }
+
+        [Fact]
+        public void ReadOnlyGridTogglesSelectedAndShiftClickChecksTheRange()
+        {
+            Picker view = new Picker();
+            List<Person> rows = Persons(5);
+            Ui.Show(view, form =>
+            {
+                view.DataSource = rows;
+                UltraGrid grid = GridOf(view);
+                Ui.Mouse(grid, "OnMouseDown", At(grid, rows[1], "Selected"));
+                Assert.True(rows[1].Selected);
+                Ui.Mouse(grid, "OnMouseDown", At(grid, rows[1], "Selected"));
+                Assert.False(rows[1].Selected);
+                Ui.Mouse(grid, "OnMouseDown", At(grid, rows[1], "Name"));
+                Assert.DoesNotContain(Ui.All(grid).OfType<TextBox>(), t => t.Visible);
+
+                rows[4].Selected = true;
+                Ui.Mouse(grid, "OnMouseDown", At(grid, rows[1], "Selected"));
+                Shift(true);
+                try { Ui.Mouse(grid, "OnMouseDown", At(grid, rows[3], "Selected")); }
+                finally { Shift(false); }
+                Assert.Equal(new[] { false, true, true, true, false }, rows.Select(r => r.Selected));
+
+                view.SetToolbarVisible(true);
+                foreach (string text in new[] { "Add new", "Delete", "Edit" }) Tool(view, text).PerformClick();
+                Assert.Equal(new[] { "add", "delete", "edit" }, view.Calls);
+            });
+        }
+
+        [Fact]
+        public void ReadOnlyFilterRowNeedsTheStaticSwitchAndUsesTheSearchMode()
+        {
+            ReadOnlyGridView view = new ReadOnlyGridView();
+            List<Person> rows = new[] { "Anna", "Hanna", "Annette" }.Select(n => new Person { Name = n }).ToList();
+            Ui.Show(view, form =>
+            {
+                view.DataSource = rows;
+                view.FilterVisible = true;
+                Assert.False(view.FilterVisible);
+                ReadOnlyGridView.ShowFilterRow = true;
+                try
+                {
+                    view.SearchMode = FilterOperatorDefaultValue.StartsWith;
+                    view.FilterVisible = true;
+                    UltraGrid grid = GridOf(view);
+                    Assert.NotNull(grid.Rows.FilterRow);
+                    Ui.Mouse(grid, "OnMouseDown", new Point(At(grid, rows[0], "Name").X, grid.DisplayLayout.UIElement.GetDescendant(typeof(RowUIElement), grid.Rows.FilterRow).Rect.Y + 5));
+                    Ui.All(grid).OfType<TextBox>().First().Text = "ann";
+                    Key(Ui.All(grid).OfType<TextBox>().First(), Keys.Enter);
+                    Assert.Equal(new object[] { rows[0], rows[2] }, view.GetVisibleRows().Select(r => r.ListObject));
+                }
+                finally
+                {
+                    ReadOnlyGridView.ShowFilterRow = false;
+                }
+            });
+        }
+    }
+}
