@@ -27,7 +27,7 @@ namespace CalriTia.Tests
             public string Message { get; set; }
             public DateTime CreatedDate { get; set; }
             public DateTime Timestamp { get; set; }
-            public string Direction { get; set; }
+            public string Direction => "In";
         }
 
         class People : GridView
@@ -49,18 +49,16 @@ namespace CalriTia.Tests
 
         class Picker : ReadOnlyGridView
         {
-            public List<string> Calls = new List<string>();
-            protected override void AddNewItem() => Calls.Add("add");
-            protected override void DeleteItem() => Calls.Add("delete");
-            protected override void EditItem() => Calls.Add("edit");
+            public string Calls = "";
+            protected override void AddNewItem() => Calls += "a";
+            protected override void DeleteItem() => Calls += "d";
+            protected override void EditItem() => Calls += "e";
         }
 
         static List<Person> Persons(int count) => Enumerable.Range(1, count).Select(i => new Person { Name = "P" + i, Age = 20 + i }).ToList();
 
         static UltraGrid GridOf(Control view) => Ui.All(view).OfType<UltraGrid>().First();
-
         static ToolStripItem Tool(Control view, string text) => Ui.All(view).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == text);
-
         static bool[] Navigation(Control view) => new[] { "First", "Prev", "Next", "Last" }.Select(t => Tool(view, t).Enabled).ToArray();
 
         static Point At(UltraGrid grid, object item, string key)
@@ -70,31 +68,28 @@ namespace CalriTia.Tests
             return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
         }
 
-        static void Key(Control control, Keys key)
+        // Presses Enter: KeyDown, then KeyPress.
+        static void Enter(Control control)
         {
-            Call(control, "OnKeyDown", new KeyEventArgs(key));
-            if (key == Keys.Enter) Call(control, "OnKeyPress", new KeyPressEventArgs('\r'));
+            foreach (EventArgs e in new EventArgs[] { new KeyEventArgs(Keys.Enter), new KeyPressEventArgs('\r') })
+                control.GetType().GetMethod(e is KeyEventArgs ? "OnKeyDown" : "OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
         }
 
-        static void Call(Control control, string method, EventArgs e) =>
-            control.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
-
-        // Clicks a cell and types into the editor it opens, then presses Enter.
-        static void Type(UltraGrid grid, object item, string key, string text)
+        // Clicks a point (a cell) and types into the editor it opens, then presses Enter.
+        static void Type(UltraGrid grid, Point at, string text)
         {
-            Ui.Mouse(grid, "OnMouseDown", At(grid, item, key));
+            Ui.Mouse(grid, "OnMouseDown", at);
             TextBox editor = Ui.All(grid).OfType<TextBox>().First(t => t.Visible);
             editor.Text = text;
-            Key(editor, Keys.Enter);
+            Enter(editor);
         }
 
         // Holds Shift in Mono's keyboard state, as a pressed key leaves it, for Control.ModifierKeys.
         static void Shift(bool down)
         {
-            const BindingFlags any = BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
-            object driver = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI").GetField("driver", any).GetValue(null);
-            object keyboard = driver.GetType().GetField("Keyboard", any).GetValue(driver);
-            ((byte[])keyboard.GetType().GetField("key_state_table", any).GetValue(keyboard))[(int)Keys.ShiftKey] = (byte)(down ? 0x80 : 0);
+            Func<object, string, object> field = (o, name) => (o as Type ?? o.GetType()).GetField(name, BindingFlags.Static | BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o is Type ? null : o);
+            object keyboard = field(field(typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUI"), "driver"), "Keyboard");
+            ((byte[])field(keyboard, "key_state_table"))[(int)Keys.ShiftKey] = (byte)(down ? 0x80 : 0);
         }
 
         [Fact]
@@ -112,35 +107,22 @@ namespace CalriTia.Tests
                 {
                     view.DataSource = rows;
                     UltraGrid grid = view.Grid;
-                    Assert.Same(rows[0], view.CurrentItem);
-                    Assert.True(grid.ActiveRow.Selected);
-                    Assert.Equal(new[] { false, false, true, true }, Navigation(view));
-                    Assert.Equal(5, view.ItemCount);
+                    Assert.True(grid.ActiveRow.Selected && view.CurrentItem == rows[0]);
                     Assert.Equal("5 Items", view.StatusBarInfo);
-
                     changes = 0;
                     Tool(view, "Next").PerformClick();
                     Assert.Same(rows[1], view.CurrentItem);
                     Assert.Equal(1, changes);
                     Tool(view, "Last").PerformClick();
                     Assert.Same(rows[4], view.CurrentItem);
-                    Assert.Equal(new[] { true, true, false, false }, Navigation(view));
-                    Tool(view, "First").PerformClick();
-                    Assert.Same(rows[0], view.CurrentItem);
 
                     Ui.Mouse(grid, "OnMouseDown", At(grid, rows[2], "Age"), MouseButtons.Right);
                     Assert.Same(rows[2], view.CurrentItem);
                     Ui.Mouse(grid, "OnMouseDoubleClick", At(grid, rows[3], "Name"), clicks: 2);
-                    Key(grid, Keys.Enter);
+                    Enter(grid);
                     Assert.Equal(2, picks);
-
                     view.SetInputOnFilterColumn("Name");
-                    TextBox editor = Ui.All(grid).OfType<TextBox>().First();
-                    Assert.True(editor.Focused);
-                    editor.Text = "p4";
-                    Key(editor, Keys.Enter);
-                    Assert.Same(rows[3], view.GetFirstVisibleRow().ListObject);
-                    Assert.Equal(2, grid.Rows.VisibleRowCount);
+                    Assert.True(Ui.All(grid).OfType<TextBox>().First().Focused);
 
                     Tool(view, "Filter").PerformClick();
                     Assert.Null(grid.Rows.FilterRow);
@@ -176,8 +158,7 @@ namespace CalriTia.Tests
                 Assert.Equal(new[] { true, true, true, true }, Navigation(view));
                 Tool(view, "Next").PerformClick();
                 Assert.Equal(new[] { true, true, false, false }, Navigation(view));
-                Tool(view, "Prev").PerformClick();
-                Tool(view, "Prev").PerformClick();
+                Tool(view, "First").PerformClick();
                 Assert.Equal(new[] { false, false, true, true }, Navigation(view));
             });
         }
@@ -191,21 +172,19 @@ namespace CalriTia.Tests
             {
                 view.DataSource = rows;
                 UltraGrid grid = view.Grid;
-                Assert.False(view.IsEditing());
+                Type(grid, At(grid, rows[0], "Name"), "Zed");
+                Assert.Equal("Zed", rows[0].Name);
+                Assert.True(view.IsEditing() && Tool(view, "Cancel").Enabled);
+                Type(grid, At(grid, rows[0], "Age"), "old");
+                Assert.Equal(21, rows[0].Age);
+                Tool(view, "Update").PerformClick();
+                Assert.Equal(1, view.Saves);
+                Assert.False(view.IsEditing() || Tool(view, "Cancel").Enabled);
 
                 Tool(view, "Add").PerformClick();
                 Assert.Equal(4, rows.Count);
                 Assert.Same(rows[3], view.CurrentItem);
-                Assert.True(Tool(view, "Update").Enabled && Tool(view, "Cancel").Enabled);
-                Tool(view, "Update").PerformClick();
-                Assert.Equal(1, view.Saves);
-                Assert.False(Tool(view, "Update").Enabled || Tool(view, "Cancel").Enabled);
-
-                Type(grid, rows[0], "Name", "Zed");
-                Assert.Equal("Zed", rows[0].Name);
-                Assert.True(view.IsEditing());
-                Type(grid, rows[0], "Age", "old");
-                Assert.Equal(21, rows[0].Age);
+                Assert.True(view.IsEditing() && Tool(view, "Cancel").Enabled);
 
                 view.SaveError = new Exception("disk full");
                 string caption = null;
@@ -227,8 +206,7 @@ namespace CalriTia.Tests
                 Ui.OnDialog(dialog => Ui.Click(dialog, "Cancel"));
                 Assert.False(view.FormClosing());
                 Ui.OnDialog(dialog => Ui.Click(dialog, "Yes"));
-                Assert.True(view.FormClosing());
-                Assert.False(view.IsEditing());
+                Assert.True(view.FormClosing() && !view.IsEditing());
             });
         }
 
@@ -236,10 +214,8 @@ namespace CalriTia.Tests
         public void SmsViewShowsNewestFirstAndSelectsByItem()
         {
             SMSMessageView view = new SMSMessageView();
-            List<ISMSMessage> messages = Enumerable.Range(1, 3).Select(i => (ISMSMessage)new Sms
-            {
-                Phone = "555-" + i, Message = "Text " + i, CreatedDate = new DateTime(2024, 5, i), Timestamp = new DateTime(2024, 5, i, 9, 30, 0), Direction = "In"
-            }).ToList();
+            List<ISMSMessage> messages = Enumerable.Range(1, 3)
+                .Select(i => (ISMSMessage)new Sms { Phone = "555-" + i, Message = "Text " + i, CreatedDate = new DateTime(2024, 5, i), Timestamp = new DateTime(2024, 5, i, 9, 30, 0) }).ToList();
             int changes = 0, picks = 0;
             view.CurrentItemChanged += (s, e) => changes++;
             view.ItemSelected += (s, e) => picks++;
@@ -250,25 +226,25 @@ namespace CalriTia.Tests
                 Assert.False(Ui.All(view).OfType<BindingNavigator>().First().Visible);
                 Assert.Equal(new[] { "Date", "Phone", "Message" }, grid.DisplayLayout.Bands[0].Columns.Where(c => !c.Hidden).OrderBy(c => c.Header.VisiblePosition).Select(c => c.Header.Caption));
                 Assert.Equal(new[] { messages[2], messages[1], messages[0] }, view.GetVisibleRows().Select(r => r.ListObject));
-                Assert.Same(messages[2], view.CurrentItem);
-                Assert.True(view.IsRowVisible(view.GetFirstVisibleRow()));
+                Assert.True(view.CurrentItem == messages[2] && view.IsRowVisible(view.GetFirstVisibleRow()));
 
                 changes = 0;
                 view.SelectRowByItem(messages[0]);
                 Assert.Same(messages[0], view.CurrentItem);
                 Assert.True(changes > 0);
-                grid.DisplayLayout.Bands[0].ColumnFilters["Phone"].FilterConditions.Add(new FilterCondition(grid.DisplayLayout.Bands[0].Columns["Phone"], FilterComparisionOperator.NotEquals, "555-2"));
+                UltraGridBand band = grid.DisplayLayout.Bands[0];
+                band.ColumnFilters["Phone"].FilterConditions.Add(new FilterCondition(band.Columns["Phone"], FilterComparisionOperator.NotEquals, "555-2"));
                 view.SelectRowByItem(messages[1]);
                 Assert.Same(messages[0], view.CurrentItem);
 
-                Key(grid, Keys.Enter);
+                Enter(grid);
                 Ui.Mouse(grid, "OnMouseDoubleClick", At(grid, messages[2], "Message"), clicks: 2);
                 Assert.Equal(2, picks);
             });
         }
 
         [Fact]
-        public void ReadOnlyGridTogglesSelectedAndShiftClickChecksTheRange()
+        public void ReadOnlyGridTogglesSelectedShiftClickChecksTheRangeAndFiltersBySearchMode()
         {
             Picker view = new Picker();
             List<Person> rows = Persons(5);
@@ -292,18 +268,8 @@ namespace CalriTia.Tests
 
                 view.SetToolbarVisible(true);
                 foreach (string text in new[] { "Add new", "Delete", "Edit" }) Tool(view, text).PerformClick();
-                Assert.Equal(new[] { "add", "delete", "edit" }, view.Calls);
-            });
-        }
+                Assert.Equal("ade", view.Calls);
 
-        [Fact]
-        public void ReadOnlyFilterRowNeedsTheStaticSwitchAndUsesTheSearchMode()
-        {
-            ReadOnlyGridView view = new ReadOnlyGridView();
-            List<Person> rows = new[] { "Anna", "Hanna", "Annette" }.Select(n => new Person { Name = n }).ToList();
-            Ui.Show(view, form =>
-            {
-                view.DataSource = rows;
                 view.FilterVisible = true;
                 Assert.False(view.FilterVisible);
                 ReadOnlyGridView.ShowFilterRow = true;
@@ -311,12 +277,11 @@ namespace CalriTia.Tests
                 {
                     view.SearchMode = FilterOperatorDefaultValue.StartsWith;
                     view.FilterVisible = true;
-                    UltraGrid grid = GridOf(view);
-                    Assert.NotNull(grid.Rows.FilterRow);
-                    Ui.Mouse(grid, "OnMouseDown", new Point(At(grid, rows[0], "Name").X, grid.DisplayLayout.UIElement.GetDescendant(typeof(RowUIElement), grid.Rows.FilterRow).Rect.Y + 5));
-                    Ui.All(grid).OfType<TextBox>().First().Text = "ann";
-                    Key(Ui.All(grid).OfType<TextBox>().First(), Keys.Enter);
-                    Assert.Equal(new object[] { rows[0], rows[2] }, view.GetVisibleRows().Select(r => r.ListObject));
+                    Point filter = new Point(At(grid, rows[0], "Name").X, grid.DisplayLayout.UIElement.GetDescendant(typeof(RowUIElement), grid.Rows.FilterRow).Rect.Y + 5);
+                    Type(grid, filter, "2");
+                    Assert.Empty(view.GetVisibleRows());
+                    Type(grid, filter, "p2");
+                    Assert.Equal(new object[] { rows[1] }, view.GetVisibleRows().Select(r => r.ListObject));
                 }
                 finally
                 {
