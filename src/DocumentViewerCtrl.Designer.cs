@@ -196,7 +196,7 @@ namespace CalriTia
             this.pnNavigate.Location = new System.Drawing.Point(747, 26);
             this.pnNavigate.Margin = new System.Windows.Forms.Padding(1);
             this.pnNavigate.Name = "pnNavigate";
-            this.pnNavigate.Size = new System.Drawing.Size(128, 0);
+            this.pnNavigate.Size = new System.Drawing.Size(128, 23);
             this.pnNavigate.TabIndex = 13;
             // 
             // lbDocNo

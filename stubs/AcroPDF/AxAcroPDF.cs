@@ -21,6 +21,15 @@ namespace AxAcroPDFLib
 
         public AxHost.State OcxState { get; set; }
 
+        // Mono gives a control created before it has a parent a window of its own, which stays
+        // unseen once the control is put in a parent; the parent makes it a new one.
+        protected override void OnParentChanged(System.EventArgs e)
+        {
+            base.OnParentChanged(e);
+            if (IsHandleCreated)
+                DestroyHandle();
+        }
+
         public void BeginInit()
         {
         }
