@@ -37,9 +37,7 @@ namespace CalriTia
                 grid.DisplayLayout.Bands[0].ColumnFilters.ClearAllFilters();
                 MemoryStream stream = new MemoryStream();
                 grid.DisplayLayout.SaveAsXml(stream);
-                // GetBuffer returns the whole internal buffer, which can be longer than the
-                // written length, so the string may end in trailing zero characters.
-                string xml = Encoding.Default.GetString(stream.GetBuffer());
+                string xml = Encoding.Default.GetString(stream.ToArray());
 
                 RegistryHelper.SaveSettingAsObject("GridSettings", typeName, xml);
                 foreach (FilterCondition condition in filters)

@@ -116,11 +116,24 @@ namespace Infragistics.Win.UltraWinEditors
 
 namespace Infragistics.Win.UltraWinGrid
 {
+    // While ReadOnly, keys change nothing and the list closes as it opens.
     public class UltraCombo : ComboBox
     {
         public bool ReadOnly { get; set; }
         public List<Infragistics.Win.UltraWinEditors.EditorButton> ButtonsLeft { get; } = new List<Infragistics.Win.UltraWinEditors.EditorButton>();
         public List<Infragistics.Win.UltraWinEditors.EditorButton> ButtonsRight { get; } = new List<Infragistics.Win.UltraWinEditors.EditorButton>();
+
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (ReadOnly) e.SuppressKeyPress = true;
+            else base.OnKeyDown(e);
+        }
+
+        protected override void OnDropDown(EventArgs e)
+        {
+            base.OnDropDown(e);
+            if (ReadOnly) BeginInvoke((Action)(() => DroppedDown = false));
+        }
     }
 }
 

@@ -33,7 +33,7 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
         {
             HSSFWorkbook book = new HSSFWorkbook();
             ISheet sheet = book.CreateSheet("Sheet1");
-            UltraGridColumn[] columns = grid.DisplayLayout.Bands.Count == 0 ? new UltraGridColumn[0] : grid.DisplayLayout.Bands[0].Columns.Where(c => !c.Hidden).ToArray();
+            UltraGridColumn[] columns = grid.DisplayLayout.Bands.Count == 0 ? new UltraGridColumn[0] : UltraGrid.VisibleColumns(grid.DisplayLayout.Bands[0]).ToArray();
             ICellStyle[] styles = new ICellStyle[columns.Length];
             ICellStyle dateStyle = book.CreateCellStyle();
             dateStyle.DataFormat = HSSFDataFormat.GetBuiltinFormat("m/d/yy h:mm");
