@@ -244,6 +244,7 @@ namespace CalriTia
             if(ShowFilterRow)
             {
                 UltraGridUtil.ShowFilterRow(_ultraGrid, FilterOperatorDefaultValue.Contains);
+                _ultraGrid.AfterRowFilterChanged -= new AfterRowFilterChangedEventHandler(_ultraGrid_AfterRowFilterChanged);
                 _ultraGrid.AfterRowFilterChanged += new AfterRowFilterChangedEventHandler(_ultraGrid_AfterRowFilterChanged);
             }
             else

@@ -363,10 +363,11 @@ namespace CalriTia
                 columnSelected.CellClickAction = CellClickAction.Edit;
             }
 
-            // The handler is attached only when filtering is on as the layout is built, and it is
-            // attached again each time the layout is initialized.
+            // The handler is attached only when filtering is on as the layout is built, and only
+            // once however often the layout is initialized.
             if (FilterVisible)
             {
+                _ultraGrid.AfterRowFilterChanged -= new AfterRowFilterChangedEventHandler(_ultraGrid_AfterRowFilterChanged);
                 _ultraGrid.AfterRowFilterChanged += new AfterRowFilterChangedEventHandler(_ultraGrid_AfterRowFilterChanged);
             }
         }

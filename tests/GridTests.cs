@@ -61,10 +61,12 @@ namespace CalriTia.Tests
         static ToolStripItem Tool(Control view, string text) => Ui.All(view).OfType<ToolStrip>().SelectMany(s => s.Items.Cast<ToolStripItem>()).First(i => i.Text == text);
         static bool[] Navigation(Control view) => new[] { "First", "Prev", "Next", "Last" }.Select(t => Tool(view, t).Enabled).ToArray();
 
-        static Point At(UltraGrid grid, object item, string key)
+        static Point At(UltraGrid grid, object item, string key) => Middle(grid, grid.Rows.First(r => r.ListObject == item).Cells[key]);
+
+        // The middle of the element that shows the cell, header or group-by box.
+        static Point Middle(UltraGrid grid, object context)
         {
-            UltraGridRow row = grid.Rows.First(r => r.ListObject == item);
-            Rectangle rect = grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), row.Cells[key]).Rect;
+            Rectangle rect = grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), context).Rect;
             return new Point(rect.X + rect.Width / 2, rect.Y + rect.Height / 2);
         }
 
@@ -134,6 +136,27 @@ namespace CalriTia.Tests
                     Ui.OnDialog(dialog => { preview = dialog; dialog.Close(); });
                     Tool(view, "Print").PerformClick();
                     Assert.IsType<PrintPreviewDialog>(preview);
+                });
+            }
+            finally
+            {
+                GridView.ShowFilterRow = false;
+            }
+        }
+
+        [Fact]
+        public void GridViewMadeAfterShowFilterRowFiltersATypedDay()
+        {
+            GridView.ShowFilterRow = true;
+            try
+            {
+                People view = new People(false);
+                var rows = Enumerable.Range(1, 5).Select(i => new { Name = "P" + i, Joined = new DateTime(2024, 5, 2 + i % 2, 9, i, 0) }).ToList();
+                Ui.Show(view, form =>
+                {
+                    view.DataSource = rows;
+                    Type(view.Grid, Middle(view.Grid, view.Grid.Rows.FilterRow.Cells["Joined"]), "2024-05-03");
+                    Assert.Equal(new object[] { rows[0], rows[2], rows[4] }, view.Grid.Rows.GetFilteredInNonGroupByRows().Select(r => r.ListObject));
                 });
             }
             finally
