@@ -263,6 +263,10 @@ namespace CalriTia.Tests
                 Enter(grid);
                 Ui.Mouse(grid, "OnMouseDoubleClick", At(grid, messages[2], "Message"), clicks: 2);
                 Assert.Equal(2, picks);
+
+                Ui.Mouse(grid, "OnMouseDown", Middle(grid, grid.Rows.FilterRow.Cells["Phone"]));
+                Ui.All(grid).OfType<TextBox>().First(t => t.Visible).Text = "-3";
+                Assert.Equal(new object[] { messages[2] }, view.GetVisibleRows().Select(r => r.ListObject));
             });
         }
 
