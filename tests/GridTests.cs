@@ -165,6 +165,25 @@ namespace CalriTia.Tests
             }
         }
 
+        [Fact]
+        public void GridViewGroupsByAHeaderDroppedOnTheGroupByBoxAndAddUngroups()
+        {
+            People view = new People(true);
+            List<Person> rows = Persons(5);
+            rows.ForEach(p => p.Age %= 2);
+            Ui.Show(view, form =>
+            {
+                view.DataSource = rows;
+                UltraGrid grid = view.Grid;
+                Ui.Mouse(grid, "OnMouseDown", Middle(grid, grid.DisplayLayout.Bands[0].Columns["Age"]));
+                Ui.Mouse(grid, "OnMouseUp", Middle(grid, grid.DisplayLayout.GroupByBox));
+                Assert.Equal(new[] { false, false }, grid.Rows.Select(r => r.IsDataRow));
+                Assert.Same(rows[1], view.GetFirstVisibleRow().ListObject);
+                Tool(view, "Add").PerformClick();
+                Assert.Equal(6, grid.Rows.Count(r => r.IsDataRow));
+            });
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
