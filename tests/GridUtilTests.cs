@@ -185,6 +185,8 @@ namespace CalriTia.Tests
                 GeneralControlUtils.SelectAndSortNewRow(new UltraGrid { DataSource = new List<Entry>() });
                 UltraGridBand band = grid.DisplayLayout.Bands[0];
                 UltraGridRow added = band.AddNew();
+                GeneralControlUtils.SelectAndSortNewRow(grid);
+                Assert.Same(added, grid.ActiveRow);
                 added.Cells["Name"].Value = "N35a";
                 GeneralControlUtils.SelectAndSortNewRow(grid, added);
                 Assert.True(grid.ActiveRow == added && added.Selected && added.Index == 36);
