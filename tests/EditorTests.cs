@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinEditors;
+using Infragistics.Win.UltraWinGrid;
 using Xunit;
 
 namespace CalriTia.Tests
@@ -22,6 +23,7 @@ namespace CalriTia.Tests
             public bool? Member { get; set; }
             public int Shoe { get; set; }
             public string Note { get; set; }
+            public string Region { get; set; }
         }
 
         class PersonControl : DataControl
@@ -49,8 +51,9 @@ namespace CalriTia.Tests
         [Fact]
         public void DataControlShowsEachPropertyAndWritesEditsBack()
         {
-            Person ann = new Person { Name = "Ann", BirthDate = new DateTime(1983, 4, 5), Active = true, Colour = Color.Red.ToArgb(), Age = 41, Kind = "A", Visit = new DateTime(2024, 6, 7) };
-            PersonControl host = new PersonControl();
+            Person ann = new Person { Name = "Ann", BirthDate = new DateTime(1983, 4, 5), Active = true, Colour = Color.Red.ToArgb(), Age = 41, Kind = "A", Visit = new DateTime(2024, 6, 7), Region = "East" };
+            UltraCombo region = new UltraCombo { Name = "cboRegion", Items = { "North", "East" } };
+            PersonControl host = new PersonControl(region);
             Ui.Show(host, form =>
             {
                 host.Source = ann;
@@ -63,12 +66,15 @@ namespace CalriTia.Tests
                 Assert.Equal("A", Box(host, "cboKind").Text);
                 Assert.Equal(ann.Visit.Value.ToString(), Box(host, "calVisit").Text);
                 Assert.Equal("dd/mm/yyyy", Ui.Find<UltraDateTimeEditor>(host, "calVisit").MaskInput);
+                Assert.Equal("East", region.Text);
 
                 Retype(Box(host, "txtName"), "Bob");
                 Retype(Box(host, "calBirthDate"), new DateTime(1990, 2, 3).ToShortDateString());
                 Retype(Box(host, "numAge"), "42");
                 Retype(Box(host, "cboKind"), "B");
                 Retype(Box(host, "calVisit"), new DateTime(2025, 1, 2).ToShortDateString());
+                region.Focus();
+                Key(region, Keys.Up);
                 ClickOn(Ui.Find<UltraCheckEditor>(host, "chkActive"), new Point(5, 5));
                 ClickOn(Ui.Find<UltraCheckEditor>(host, "nchMember"), new Point(5, 5));
                 Ui.OnDialog(dialog =>
@@ -82,8 +88,8 @@ namespace CalriTia.Tests
                 Ui.Find<Button>(host, "button1").PerformClick();
                 form.ValidateChildren();
 
-                Assert.Equal(new object[] { "Bob", new DateTime(1990, 2, 3), false, Color.Blue.ToArgb(), 42, "B", new DateTime(2025, 1, 2), true },
-                    new object[] { ann.Name, ann.BirthDate, ann.Active, ann.Colour, ann.Age, ann.Kind, ann.Visit, ann.Member });
+                Assert.Equal(new object[] { "Bob", new DateTime(1990, 2, 3), false, Color.Blue.ToArgb(), 42, "B", new DateTime(2025, 1, 2), true, "North" },
+                    new object[] { ann.Name, ann.BirthDate, ann.Active, ann.Colour, ann.Age, ann.Kind, ann.Visit, ann.Member, ann.Region });
             });
         }
 

@@ -3,6 +3,7 @@
 // only the members CalriTia uses.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Infragistics.Win.UltraWinEditors
@@ -116,17 +117,31 @@ namespace Infragistics.Win.UltraWinEditors
 
 namespace Infragistics.Win.UltraWinGrid
 {
-    // While ReadOnly, keys change nothing and the list closes as it opens.
+    // While ReadOnly, keys change nothing and the list closes as it opens. Value is the selected item's
+    // ValueMember value (the item itself without one); setting it selects the item of that value.
     public class UltraCombo : ComboBox
     {
+        public event EventHandler ValueChanged;
         public bool ReadOnly { get; set; }
         public List<Infragistics.Win.UltraWinEditors.EditorButton> ButtonsLeft { get; } = new List<Infragistics.Win.UltraWinEditors.EditorButton>();
         public List<Infragistics.Win.UltraWinEditors.EditorButton> ButtonsRight { get; } = new List<Infragistics.Win.UltraWinEditors.EditorButton>();
+
+        public object Value
+        {
+            get => SelectedIndex < 0 ? null : FilterItemOnProperty(SelectedItem, ValueMember);
+            set => SelectedIndex = Items.Cast<object>().Select(i => FilterItemOnProperty(i, ValueMember)).ToList().IndexOf(value);
+        }
 
         protected override void OnKeyDown(KeyEventArgs e)
         {
             if (ReadOnly) e.SuppressKeyPress = true;
             else base.OnKeyDown(e);
+        }
+
+        protected override void OnSelectedIndexChanged(EventArgs e)
+        {
+            base.OnSelectedIndexChanged(e);
+            ValueChanged?.Invoke(this, e);
         }
 
         protected override void OnDropDown(EventArgs e)
