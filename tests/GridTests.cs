@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -208,6 +212,40 @@ namespace CalriTia.Tests
                 Ui.OnDialog(dialog => Ui.Click(dialog, "Yes"));
                 Assert.True(view.FormClosing() && !view.IsEditing());
             });
+        }
+
+        // The text of a printed PDF, its spaces and line ends each made one space.
+        static string PdfText(string file)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+                return Regex.Replace(process.StandardOutput.ReadToEnd(), @"\s+", " ").Trim();
+        }
+
+        [Fact]
+        public void PrintInThePreviewPrintsTheHeaderAndRowsOnThePrinterChosen()
+        {
+            People view = new People(false);
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            Directory.CreateDirectory(folder);
+            string[] before = Directory.GetFiles(folder);
+            Ui.Show(view, form =>
+            {
+                view.DataSource = Persons(2);
+                Ui.OnDialog(preview =>
+                {
+                    ToolBar bar = Ui.All(preview).OfType<ToolBar>().First();
+                    Ui.OnDialog(dialog => { Ui.All(dialog).OfType<ComboBox>().First().SelectedItem = "PDF"; Ui.Click(dialog, "OK"); });
+                    typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons[0]) });
+                    preview.Close();
+                });
+                Tool(view, "Print").PerformClick();
+            });
+            // cups-pdf writes the file a moment later; other programs' pages may land there meanwhile.
+            string page = "Name Age Selected P1 21 False P2 22 False";
+            List<string> printed = new List<string>();
+            for (int i = 0; i < 150 && !printed.Contains(page); i++, Thread.Sleep(200))
+                printed = Directory.GetFiles(folder).Except(before).Select(PdfText).ToList();
+            Assert.Contains(page, printed);
         }
 
         [Fact]
