@@ -214,6 +214,39 @@ namespace CalriTia.Tests
             });
         }
 
+        // The first and last columns of dark pixels inside the rectangle, borders left out.
+        static int[] Ink(Bitmap shot, Rectangle r)
+        {
+            int[] xs = Enumerable.Range(r.Left + 2, r.Width - 4).Where(x => Enumerable.Range(r.Top + 2, r.Height - 4).Any(y => shot.GetPixel(x, y).GetBrightness() < 0.5)).ToArray();
+            return new[] { xs.Min(), xs.Max() };
+        }
+
+        [Fact]
+        public void GridViewDrawsAnAmpersandAsGivenAndAHeaderAlignedAsTheCodeSetsIt()
+        {
+            People view = new People(false);
+            List<Person> rows = Persons(2);
+            rows[1].Name = "Ames & Co";
+            view.Grid.InitializeLayout += (s, e) => UltraGridUtil.GridInitializeLayout(e, "Age");
+            Ui.Show(view, form =>
+            {
+                view.DataSource = rows;
+                UltraGrid grid = view.Grid;
+                using (Bitmap shot = new Bitmap(grid.Width, grid.Height))
+                using (Bitmap given = new Bitmap(200, 30))
+                using (Graphics g = Graphics.FromImage(given))
+                {
+                    grid.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+                    g.Clear(Color.White);
+                    g.DrawString("Ames & Co", grid.Font, Brushes.Black, 0, 5);
+                    Rectangle header = grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), grid.DisplayLayout.Bands[0].Columns["Age"]).Rect;
+                    int[] age = Ink(shot, header), name = Ink(shot, grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), grid.Rows[1].Cells["Name"]).Rect), text = Ink(given, new Rectangle(0, 0, 200, 30));
+                    Assert.InRange(age[0] + age[1] - header.Left - header.Right, -4, 4);
+                    Assert.InRange(name[1] - name[0], text[1] - text[0] - 2, text[1] - text[0] + 2);
+                }
+            });
+        }
+
         // The text of a printed PDF, its spaces and line ends each made one space.
         static string PdfText(string file)
         {
