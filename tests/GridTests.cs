@@ -1,8 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
@@ -250,6 +254,73 @@ namespace CalriTia.Tests
                 Ui.OnDialog(dialog => Ui.Click(dialog, "Yes"));
                 Assert.True(view.FormClosing() && !view.IsEditing());
             });
+        }
+
+        // The first and last columns of dark pixels inside the rectangle, borders left out.
+        static int[] Ink(Bitmap shot, Rectangle r)
+        {
+            int[] xs = Enumerable.Range(r.Left + 2, r.Width - 4).Where(x => Enumerable.Range(r.Top + 2, r.Height - 4).Any(y => shot.GetPixel(x, y).GetBrightness() < 0.5)).ToArray();
+            return new[] { xs.Min(), xs.Max() };
+        }
+
+        [Fact]
+        public void GridViewDrawsAnAmpersandAsGivenAndAHeaderAlignedAsTheCodeSetsIt()
+        {
+            People view = new People(false);
+            List<Person> rows = Persons(2);
+            rows[1].Name = "Ames & Co";
+            view.Grid.InitializeLayout += (s, e) => UltraGridUtil.GridInitializeLayout(e, "Age");
+            Ui.Show(view, form =>
+            {
+                view.DataSource = rows;
+                UltraGrid grid = view.Grid;
+                using (Bitmap shot = new Bitmap(grid.Width, grid.Height))
+                using (Bitmap given = new Bitmap(200, 30))
+                using (Graphics g = Graphics.FromImage(given))
+                {
+                    grid.DrawToBitmap(shot, new Rectangle(Point.Empty, shot.Size));
+                    g.Clear(Color.White);
+                    g.DrawString("Ames & Co", grid.Font, Brushes.Black, 0, 5);
+                    Rectangle header = grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), grid.DisplayLayout.Bands[0].Columns["Age"]).Rect;
+                    int[] age = Ink(shot, header), name = Ink(shot, grid.DisplayLayout.UIElement.GetDescendant(typeof(UIElement), grid.Rows[1].Cells["Name"]).Rect), text = Ink(given, new Rectangle(0, 0, 200, 30));
+                    Assert.InRange(age[0] + age[1] - header.Left - header.Right, -4, 4);
+                    Assert.InRange(name[1] - name[0], text[1] - text[0] - 2, text[1] - text[0] + 2);
+                }
+            });
+        }
+
+        // The text of a printed PDF, its spaces and line ends each made one space.
+        static string PdfText(string file)
+        {
+            using (Process process = Process.Start(new ProcessStartInfo("pdftotext", "-layout \"" + file + "\" -") { UseShellExecute = false, RedirectStandardOutput = true }))
+                return Regex.Replace(process.StandardOutput.ReadToEnd(), @"\s+", " ").Trim();
+        }
+
+        [Fact]
+        public void PrintInThePreviewPrintsTheHeaderAndRowsOnThePrinterChosen()
+        {
+            People view = new People(false);
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("HOME"), "PDF");
+            Directory.CreateDirectory(folder);
+            string[] before = Directory.GetFiles(folder);
+            Ui.Show(view, form =>
+            {
+                view.DataSource = Persons(2);
+                Ui.OnDialog(preview =>
+                {
+                    ToolBar bar = Ui.All(preview).OfType<ToolBar>().First();
+                    Ui.OnDialog(dialog => { Ui.All(dialog).OfType<ComboBox>().First().SelectedItem = "PDF"; Ui.Click(dialog, "OK"); });
+                    typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(bar.Buttons[0]) });
+                    preview.Close();
+                });
+                Tool(view, "Print").PerformClick();
+            });
+            // cups-pdf writes the file a moment later; other programs' pages may land there meanwhile.
+            string page = "Name Age Selected P1 21 False P2 22 False";
+            List<string> printed = new List<string>();
+            for (int i = 0; i < 150 && !printed.Contains(page); i++, Thread.Sleep(200))
+                printed = Directory.GetFiles(folder).Except(before).Select(PdfText).ToList();
+            Assert.Contains(page, printed);
         }
 
         [Fact]
