@@ -929,10 +929,10 @@ namespace CalriTia
             {
                 this.ResetPrintStack();
 
-                foreach (string f in files)
+                foreach (string f in Enumerable.Reverse(files))
                 {
-                    // All images are loaded before printing starts. The stack gives them back
-                    // last-in-first-out, so files A, B and C print as C, B, A.
+                    // All images are loaded before printing starts. They are pushed last first,
+                    // so the stack gives files A, B and C back as A, B, C.
                     _printStack.Push(System.Drawing.Image.FromFile(_container.GetExtractedFile(f, "")));
                 }
 

@@ -6,6 +6,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinListView;
 using Xunit;
@@ -265,6 +266,29 @@ namespace CalriTia.Tests
                 viewer.DocumentContainer = new Folder { Path = Path.Combine(dir, "empty") };
                 Assert.Equal("Warning", title);
                 Assert.Equal(-1, viewer.SelectedIndex);
+            });
+        }
+
+        [Fact]
+        public void PrintAllImagesPrintsThemInTheListsOrder()
+        {
+            Png("a.png", 30, 9, Color.Red);
+            Png("b.png", 40, 9, Color.Yellow);
+            Png("c.png", 50, 9, Color.Cyan);
+            string output = Path.Combine(dir, "all.ps");
+            DocumentViewerCtrl viewer = new DocumentViewerCtrl();
+            Ui.Show(viewer, form =>
+            {
+                viewer.DocumentContainer = new Folder { Path = dir };
+                // Mono's print dialog prints to the file, a PostScript that names each page's image width.
+                Ui.OnDialog(d =>
+                {
+                    ((PrintDialog)F<CommonDialog>(d, "owner")).PrinterSettings.PrintFileName = output;
+                    Ui.All(d).OfType<CheckBox>().First(c => c.Text == "Print to fil&e").Checked = true;
+                    Ui.Click(d, "OK");
+                });
+                F<Button>(viewer, "btPrintAll").PerformClick();
+                Assert.Equal("30 40 50", string.Join(" ", Regex.Matches(File.ReadAllText(output), @"/Width (\d+)").Cast<Match>().Select(m => m.Groups[1].Value)));
             });
         }
     }
