@@ -282,9 +282,7 @@ namespace CalriTia
                                 height = height / zheight;
                             }
                         }
-                        // Drawn at the page origin, not at the margin's top-left, so only the size
-                        // respects the margins.
-                        e.Graphics.DrawImage(Img, 0, 0, (int)width, (int)height);
+                        e.Graphics.DrawImage(Img, e.MarginBounds.Left, e.MarginBounds.Top, (int)width, (int)height);
 
                         break;
                     case eImagePrintMode.StretchToPage:

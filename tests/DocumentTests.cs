@@ -169,12 +169,13 @@ namespace CalriTia.Tests
         {
             Func<Bitmap, int, int, bool> ink = (b, x, y) => b.GetPixel(x, y).R < 128;
             Bitmap keep = PrintPage(eImagePrintMode.KeepAspectRatio, 200, 100);
-            Assert.True(ink(keep, 98, 48));
-            Assert.False(ink(keep, 102, 20));
-            Assert.False(ink(keep, 20, 52));
+            Assert.True(ink(keep, 108, 58));
+            Assert.False(ink(keep, 112, 20));
+            Assert.False(ink(keep, 20, 62));
+            Assert.False(ink(keep, 8, 20));
             Bitmap small = PrintPage(eImagePrintMode.KeepAspectRatio, 40, 30);
-            Assert.True(ink(small, 38, 28));
-            Assert.False(ink(small, 42, 32));
+            Assert.True(ink(small, 48, 38));
+            Assert.False(ink(small, 52, 42));
             Bitmap stretch = PrintPage(eImagePrintMode.StretchToPage, 200, 100);
             Assert.True(ink(stretch, 118, 118));
             Bitmap actual = PrintPage(eImagePrintMode.ActualSize, 200, 100);
