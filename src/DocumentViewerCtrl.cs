@@ -736,33 +736,34 @@ namespace CalriTia
                 {
                     HideControls();
                     lbInfo.SendToBack();
-                    CursorEx c = new CursorEx();
-
-                    string fileExt = Path.GetExtension(filename).ToLower().Trim();
-                    eDocumentType docType = GetDocumentTypeFromFile(filename);
-                    _currentFileName = filename;
-
-                    switch (docType)
+                    using (new CursorEx())
                     {
-                        case eDocumentType.Unknow:
-                            lbInfo.Text = "No Viewer is available for this format, use External Viewer?";
-                            ShowButtonSetImage = false;
-                            break;
-                        case eDocumentType.Image:
-                            ShowTiff(filename);
-                            break;
-                        case eDocumentType.Pdf:
-                            // Loads the PDF through Invoke, which requires the control's handle to
-                            // exist.
-                            this.Invoke(new Action<string>(ShowPdf), filename);
-                            ShowButtonSetImage = false;
-                            break;
-                        case eDocumentType.Rtf:
-                            ShowRtf(filename, fileExt);
-                            break;
-                        case eDocumentType.Txt:
-                            ShowRawText(filename);
-                            break;
+                        string fileExt = Path.GetExtension(filename).ToLower().Trim();
+                        eDocumentType docType = GetDocumentTypeFromFile(filename);
+                        _currentFileName = filename;
+
+                        switch (docType)
+                        {
+                            case eDocumentType.Unknow:
+                                lbInfo.Text = "No Viewer is available for this format, use External Viewer?";
+                                ShowButtonSetImage = false;
+                                break;
+                            case eDocumentType.Image:
+                                ShowTiff(filename);
+                                break;
+                            case eDocumentType.Pdf:
+                                // Loads the PDF through Invoke, which requires the control's handle to
+                                // exist.
+                                this.Invoke(new Action<string>(ShowPdf), filename);
+                                ShowButtonSetImage = false;
+                                break;
+                            case eDocumentType.Rtf:
+                                ShowRtf(filename, fileExt);
+                                break;
+                            case eDocumentType.Txt:
+                                ShowRawText(filename);
+                                break;
+                        }
                     }
                 }
                 catch (Exception ex)

@@ -225,6 +225,20 @@ namespace CalriTia.Tests
         }
 
         [Fact]
+        public void DocumentViewerPutsTheCursorBackOnceTheDocumentShows()
+        {
+            Png("a.png", 8, 8, Color.Blue);
+            DocumentViewerCtrl viewer = new DocumentViewerCtrl();
+            Ui.Show(viewer, form =>
+            {
+                TiffFileViewerCtrl tiff = F<TiffFileViewerCtrl>(viewer, "_tiffViewerCtrl");
+                viewer.DocumentContainer = new Folder { Path = dir };
+                Until(() => tiff.Visible && tiff.ImageViewerCtrl.Image != null);
+                Assert.NotSame(Cursors.WaitCursor, Cursor.Current);
+            });
+        }
+
+        [Fact]
         public void DocumentTypeComesFromTheExtensionThenFromTheContent()
         {
             Assert.Equal(eDocumentType.Image, DocumentViewerCtrl.GetDocumentType(" .JPG "));
