@@ -41,21 +41,20 @@ namespace CalriTia
             base.OnKeyDown(e);
                         
             int start, end;
-            int currentPost = this.SelectionStart;
             // Backspace tests the character before the caret and Delete the one at it. The whole
             // address is removed and the key is suppressed, so no single character is also
             // deleted.
             if (e.KeyCode == Keys.Back && this.SelectionStart>0 && DetectEmailAdress(this.Text, this.SelectionStart - 1, out start, out end))
             {
                 this.Text = this.Text.Remove(start, end - start);
-                this.SelectionStart = currentPost;
+                this.SelectionStart = start;
                 e.SuppressKeyPress= true;
             }
 
             if (e.KeyCode == Keys.Delete&& DetectEmailAdress(this.Text, this.SelectionStart, out start, out end))
             {
                 this.Text = this.Text.Remove(start, end - start);
-                this.SelectionStart = currentPost;
+                this.SelectionStart = start;
                 e.SuppressKeyPress = true;
             }
         }

@@ -187,6 +187,24 @@ namespace CalriTia.Tests
             });
         }
 
+        [Fact]
+        public void RecipientCaretStaysWhereTheRemovedAddressBegan()
+        {
+            RecipientCtrl recipients = new RecipientCtrl();
+            Ui.Show(recipients, form =>
+            {
+                TextBox box = Box(recipients, null);
+                Retype(box, "ann.lee@example.org;bob_k@mail.example.com;cy@z.io");
+                recipients.SelectionStart = 42;
+                Key(box, Keys.Back);
+                Assert.Equal(20, recipients.SelectionStart);
+                recipients.SelectionStart = 5;
+                Key(box, Keys.Delete);
+                Assert.Equal(";;cy@z.io", recipients.Text);
+                Assert.Equal(0, recipients.SelectionStart);
+            });
+        }
+
         [Theory]
         [InlineData("ann@x.org;bob@y.org", 0, "", "ann@x.org")]
         [InlineData("ann@x.org;bob@y.org", 9, "", "ann@x.org")]
