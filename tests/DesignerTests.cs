@@ -233,6 +233,9 @@ namespace CalriTia.Tests
                 });
                 Ui.Click(window, "Preview");
                 Assert.Same(doc, preview.Document);
+                Assert.Equal(size.PaperName, doc.DefaultPageSettings.PaperSize.PaperName);
+                paper.SelectedIndex = paper.Items.Count - 2;
+                Raise(paper, "OnSelectionChangeCommitted");
 
                 PreviewPrintController pages = new PreviewPrintController();
                 doc.PrintController = pages;
@@ -240,6 +243,7 @@ namespace CalriTia.Tests
                 Ui.Click(window, "Print");
                 Bitmap page = new Bitmap(pages.GetPreviewPageInfo().Single().Image);
                 Assert.True(doc.DefaultPageSettings.Landscape);
+                Assert.Equal(paper.Text, doc.DefaultPageSettings.PaperSize.PaperName);
                 Assert.Equal(new Point(150, 370), Ink(page, new Rectangle(100, 300, 300, 150)));
                 Assert.Equal(new Point(10, 10), Ink(page, new Rectangle(0, 0, 100, 50)));
             }

@@ -276,6 +276,7 @@ namespace CalriTia.ReprintedForm
             {
                 _printDoc.PrinterSettings = pd.PrinterSettings;
                 _printDoc.DefaultPageSettings.Landscape = chkLandscape.Checked;
+                _printDoc.DefaultPageSettings.PaperSize = (System.Drawing.Printing.PaperSize)cbPaperSize.SelectedItem;
                 _printDoc.Print();
             }
         }
@@ -287,6 +288,7 @@ namespace CalriTia.ReprintedForm
             {
                 _printDoc.PrinterSettings = pd.PrinterSettings;
                 _printDoc.DefaultPageSettings.Landscape = chkLandscape.Checked;
+                _printDoc.DefaultPageSettings.PaperSize = (System.Drawing.Printing.PaperSize)cbPaperSize.SelectedItem;
                 PrintPreviewDialog ppd = new PrintPreviewDialog();
                 ppd.Document = _printDoc;
                 ppd.ShowDialog();
