@@ -78,11 +78,17 @@ namespace CalriTia.Tests
                 Ui.Mouse(date, "OnMouseDown", new Point(5, 5));
                 Assert.Equal("date 150 370", name.Text + " " + left.Text + " " + top.Text);
                 Ui.Mouse(date, "OnMouseMove", new Point(25, 15));
-                Assert.Equal(new Point(170, 380), date.Location);
+                Ui.Mouse(date, "OnMouseUp", new Point(25, 15));
+                Assert.Equal("170 380", left.Text + " " + top.Text);
 
                 left.Text = "300";
                 Raise(left, "OnLeave");
-                Assert.Equal(new Point(300, 370), date.Location);
+                Assert.Equal(new Point(300, 380), date.Location);
+                Label corner = pn.Controls.OfType<Label>().First(h => (int)h.Tag == 0);
+                Ui.Mouse(corner, "OnMouseDown", new Point(3, 3));
+                Ui.Mouse(corner, "OnMouseMove", new Point(-7, -2));
+                Ui.Mouse(corner, "OnMouseUp", new Point(-7, -2));
+                Assert.Equal("290 375", left.Text + " " + top.Text);
                 name.Text = "when";
                 Raise(name, "OnLeave");
                 Assert.Equal("when", date.Name);
@@ -209,7 +215,16 @@ namespace CalriTia.Tests
                 Ui.Click(window, "Add");
                 Control patient = pn.Controls.OfType<TextBox>().First();
                 Ui.Mouse(patient, "OnMouseDown", new Point(3, 3));
-                Assert.Same(patient, Ui.Find<PropertyGrid>(window, "propertyGrid1").SelectedObject);
+                PropertyGrid grid = Ui.Find<PropertyGrid>(window, "propertyGrid1");
+                Assert.Same(patient, grid.SelectedObject);
+                Ui.Pump();
+                // Dragging the selected box redraws the grid, which then shows the new Location.
+                int paints = 0;
+                grid.Paint += (s, e) => paints++;
+                Ui.Mouse(patient, "OnMouseMove", new Point(13, 8));
+                Ui.Mouse(patient, "OnMouseUp", new Point(13, 8));
+                Ui.Pump();
+                Assert.True(paints > 0);
                 Ui.Click(window, "Delete");
                 string info = null;
                 Ui.OnDialog(dialog =>

@@ -35,6 +35,7 @@ namespace CalriTia.ReprintedForm
                 handle.Tag = i;
                 handle.MouseDown += new MouseEventHandler(handle_MouseDown);
                 handle.MouseMove += new MouseEventHandler(handle_MouseMove);
+                handle.MouseUp += new MouseEventHandler(ctrl_MouseUp);
                 _handles[i] = handle;
             }
         }
@@ -48,6 +49,7 @@ namespace CalriTia.ReprintedForm
         {
             ctrl.MouseDown += new MouseEventHandler(ctrl_MouseDown);
             ctrl.MouseMove += new MouseEventHandler(ctrl_MouseMove);
+            ctrl.MouseUp += new MouseEventHandler(ctrl_MouseUp);
             ctrl.LocationChanged += new EventHandler(ctrl_BoundsChanged);
             ctrl.SizeChanged += new EventHandler(ctrl_BoundsChanged);
             ctrl.ParentChanged += new EventHandler(ctrl_ParentChanged);
@@ -57,6 +59,7 @@ namespace CalriTia.ReprintedForm
         {
             ctrl.MouseDown -= new MouseEventHandler(ctrl_MouseDown);
             ctrl.MouseMove -= new MouseEventHandler(ctrl_MouseMove);
+            ctrl.MouseUp -= new MouseEventHandler(ctrl_MouseUp);
             ctrl.LocationChanged -= new EventHandler(ctrl_BoundsChanged);
             ctrl.SizeChanged -= new EventHandler(ctrl_BoundsChanged);
             ctrl.ParentChanged -= new EventHandler(ctrl_ParentChanged);
@@ -121,6 +124,14 @@ namespace CalriTia.ReprintedForm
             if (e.Button != MouseButtons.Left || sender != _selected)
                 return;
             _selected.Location = new Point(_selected.Left + e.X - _grab.X, _selected.Top + e.Y - _grab.Y);
+        }
+
+        private void ctrl_MouseUp(object sender, MouseEventArgs e)
+        {
+            // A drag or resize of the selection (on it or on a handle) has ended: its new bounds
+            // are announced like a new selection.
+            if (_selected != null && OnSelectedControlChanged != null)
+                OnSelectedControlChanged(this, EventArgs.Empty);
         }
 
         private void ctrl_BoundsChanged(object sender, EventArgs e)
