@@ -6,6 +6,7 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinListView;
 using Xunit;
@@ -168,12 +169,13 @@ namespace CalriTia.Tests
         {
             Func<Bitmap, int, int, bool> ink = (b, x, y) => b.GetPixel(x, y).R < 128;
             Bitmap keep = PrintPage(eImagePrintMode.KeepAspectRatio, 200, 100);
-            Assert.True(ink(keep, 98, 48));
-            Assert.False(ink(keep, 102, 20));
-            Assert.False(ink(keep, 20, 52));
+            Assert.True(ink(keep, 108, 58));
+            Assert.False(ink(keep, 112, 20));
+            Assert.False(ink(keep, 20, 62));
+            Assert.False(ink(keep, 8, 20));
             Bitmap small = PrintPage(eImagePrintMode.KeepAspectRatio, 40, 30);
-            Assert.True(ink(small, 38, 28));
-            Assert.False(ink(small, 42, 32));
+            Assert.True(ink(small, 48, 38));
+            Assert.False(ink(small, 52, 42));
             Bitmap stretch = PrintPage(eImagePrintMode.StretchToPage, 200, 100);
             Assert.True(ink(stretch, 118, 118));
             Bitmap actual = PrintPage(eImagePrintMode.ActualSize, 200, 100);
@@ -223,6 +225,20 @@ namespace CalriTia.Tests
         }
 
         [Fact]
+        public void DocumentViewerPutsTheCursorBackOnceTheDocumentShows()
+        {
+            Png("a.png", 8, 8, Color.Blue);
+            DocumentViewerCtrl viewer = new DocumentViewerCtrl();
+            Ui.Show(viewer, form =>
+            {
+                TiffFileViewerCtrl tiff = F<TiffFileViewerCtrl>(viewer, "_tiffViewerCtrl");
+                viewer.DocumentContainer = new Folder { Path = dir };
+                Until(() => tiff.Visible && tiff.ImageViewerCtrl.Image != null);
+                Assert.NotSame(Cursors.WaitCursor, Cursor.Current);
+            });
+        }
+
+        [Fact]
         public void DocumentTypeComesFromTheExtensionThenFromTheContent()
         {
             Assert.Equal(eDocumentType.Image, DocumentViewerCtrl.GetDocumentType(" .JPG "));
@@ -265,6 +281,29 @@ namespace CalriTia.Tests
                 viewer.DocumentContainer = new Folder { Path = Path.Combine(dir, "empty") };
                 Assert.Equal("Warning", title);
                 Assert.Equal(-1, viewer.SelectedIndex);
+            });
+        }
+
+        [Fact]
+        public void PrintAllImagesPrintsThemInTheListsOrder()
+        {
+            Png("a.png", 30, 9, Color.Red);
+            Png("b.png", 40, 9, Color.Yellow);
+            Png("c.png", 50, 9, Color.Cyan);
+            string output = Path.Combine(dir, "all.ps");
+            DocumentViewerCtrl viewer = new DocumentViewerCtrl();
+            Ui.Show(viewer, form =>
+            {
+                viewer.DocumentContainer = new Folder { Path = dir };
+                // Mono's print dialog prints to the file, a PostScript that names each page's image width.
+                Ui.OnDialog(d =>
+                {
+                    ((PrintDialog)F<CommonDialog>(d, "owner")).PrinterSettings.PrintFileName = output;
+                    Ui.All(d).OfType<CheckBox>().First(c => c.Text == "Print to fil&e").Checked = true;
+                    Ui.Click(d, "OK");
+                });
+                F<Button>(viewer, "btPrintAll").PerformClick();
+                Assert.Equal("30 40 50", string.Join(" ", Regex.Matches(File.ReadAllText(output), @"/Width (\d+)").Cast<Match>().Select(m => m.Groups[1].Value)));
             });
         }
     }

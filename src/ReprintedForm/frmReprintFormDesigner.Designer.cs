@@ -119,6 +119,9 @@ namespace CalriTia.ReprintedForm
                 return;
             }
             propertyGrid1.SelectedObject = c;
+            // Setting the same box again does not redraw the grid; after a drag or resize the
+            // refresh shows its new Location and Size.
+            propertyGrid1.Refresh();
         }
 
         private void AddTextBox(string name, Font font, Point location, Size size)
@@ -276,6 +279,7 @@ namespace CalriTia.ReprintedForm
             {
                 _printDoc.PrinterSettings = pd.PrinterSettings;
                 _printDoc.DefaultPageSettings.Landscape = chkLandscape.Checked;
+                _printDoc.DefaultPageSettings.PaperSize = (System.Drawing.Printing.PaperSize)cbPaperSize.SelectedItem;
                 _printDoc.Print();
             }
         }
@@ -287,6 +291,7 @@ namespace CalriTia.ReprintedForm
             {
                 _printDoc.PrinterSettings = pd.PrinterSettings;
                 _printDoc.DefaultPageSettings.Landscape = chkLandscape.Checked;
+                _printDoc.DefaultPageSettings.PaperSize = (System.Drawing.Printing.PaperSize)cbPaperSize.SelectedItem;
                 PrintPreviewDialog ppd = new PrintPreviewDialog();
                 ppd.Document = _printDoc;
                 ppd.ShowDialog();
