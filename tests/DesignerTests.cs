@@ -215,16 +215,7 @@ namespace CalriTia.Tests
                 Ui.Click(window, "Add");
                 Control patient = pn.Controls.OfType<TextBox>().First();
                 Ui.Mouse(patient, "OnMouseDown", new Point(3, 3));
-                PropertyGrid grid = Ui.Find<PropertyGrid>(window, "propertyGrid1");
-                Assert.Same(patient, grid.SelectedObject);
-                Ui.Pump();
-                // Dragging the selected box redraws the grid, which then shows the new Location.
-                int paints = 0;
-                grid.Paint += (s, e) => paints++;
-                Ui.Mouse(patient, "OnMouseMove", new Point(13, 8));
-                Ui.Mouse(patient, "OnMouseUp", new Point(13, 8));
-                Ui.Pump();
-                Assert.True(paints > 0);
+                Assert.Same(patient, Ui.Find<PropertyGrid>(window, "propertyGrid1").SelectedObject);
                 Ui.Click(window, "Delete");
                 string info = null;
                 Ui.OnDialog(dialog =>

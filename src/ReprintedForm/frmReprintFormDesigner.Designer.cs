@@ -119,9 +119,6 @@ namespace CalriTia.ReprintedForm
                 return;
             }
             propertyGrid1.SelectedObject = c;
-            // Setting the same box again does not redraw the grid; after a drag or resize the
-            // refresh shows its new Location and Size.
-            propertyGrid1.Refresh();
         }
 
         private void AddTextBox(string name, Font font, Point location, Size size)
