@@ -97,9 +97,9 @@ namespace CalriTia
             get
             {
                 var sel = this.Selection;
-                // Size is held in twentieths of a point, as InsertTextAsRtf writes it. Integer
-                // division drops the fraction, so 230 gives 11.
-                return new Font(sel.FontName, sel.FontSize / 20);
+                // Size is held in twentieths of a point, as InsertTextAsRtf writes it, so 210
+                // gives 10.5.
+                return new Font(sel.FontName, sel.FontSize / 20f);
             }
         }
 

@@ -74,6 +74,18 @@ namespace CalriTia.Tests
         }
 
         [Fact]
+        public void SelectionFontKeepsAFractionalSize()
+        {
+            IProgressTextControl notes = new ProgressTextControl();
+            Ui.Show((Control)notes, form =>
+            {
+                notes.InsertTextAsRtf("Small", new Font(FontFamily.GenericSansSerif, 10.5f));
+                notes.Select(0, 5);
+                Assert.Equal(10.5f, notes.SelectionFont.SizeInPoints);
+            });
+        }
+
+        [Fact]
         public void OldProgressNotesWorkFromTheFirstSectionAtPositionZero()
         {
             OldProgressTextControl notes = new OldProgressTextControl();
