@@ -104,6 +104,7 @@ namespace CalriTia
                     MoveCaret(caret, 0);
                     inserted = true;
                 }
+                int length = Text.Length;
                 if (isRtf)
                 {
                     LoadRtf(note);
@@ -114,9 +115,9 @@ namespace CalriTia
                 }
                 if (!inserted)
                 {
-                    // For plain text the trailing newline lands right after the note; for RTF
-                    // note.Length counts markup, not visible characters.
-                    MoveCaret(caret + note.Length, 0);
+                    // The trailing newline lands right after the text the note added, which for
+                    // RTF is shorter than the markup.
+                    MoveCaret(caret + Text.Length - length, 0);
                     this.InsertTextAsRtf("\n");
                 }
             }

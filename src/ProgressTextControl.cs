@@ -370,6 +370,7 @@ namespace CalriTia
                 addNewLine = true;
             }
 
+            var length = this.Text.Length;
             if (isRtf)
             {
                 this.LoadRtf(note);
@@ -381,7 +382,7 @@ namespace CalriTia
 
             if (!addNewLine)
             {
-                this.MoveCaret(position + note.Length);
+                this.MoveCaret(position + this.Text.Length - length);
                 this.InsertTextAsRtf("\n");
             }
         }

@@ -142,6 +142,19 @@ namespace CalriTia.Tests
             });
         }
 
+        [Theory, InlineData(false), InlineData(true)]
+        public void TheBreakAfterAnRtfNoteFollowsItsText(bool old)
+        {
+            IProgressTextControl notes = Notes(old);
+            Ui.Show((Control)notes, form =>
+            {
+                notes.AddNotes(PT.HistoryNote, "Smoker\n", false);
+                notes.AddNotes(PT.Allergies, "None known", false);
+                notes.AddNotes(PT.HistoryNote, @"{\rtf1 {\b Asthma}}", true);
+                Assert.Equal("\nHistory:\nSmoker\nAsthma\n\nAllergies:\nNone known", notes.Text);
+            });
+        }
+
         [Fact]
         public void AbaCheckBoxesToggleAndKeysFormatTheTypedText()
         {
