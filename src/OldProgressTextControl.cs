@@ -206,8 +206,8 @@ namespace CalriTia
             }
 
             int findCaret = Text.IndexOf(find, 0);
-            // Only the first occurrence is replaced, and a match at position zero is ignored.
-            if (findCaret > 0)
+            // Only the first occurrence is replaced.
+            if (findCaret >= 0)
             {
                 this.SelectionStart = findCaret;
                 this.SelectionLength = find.Length;

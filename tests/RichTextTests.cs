@@ -109,6 +109,18 @@ namespace CalriTia.Tests
             });
         }
 
+        [Fact]
+        public void OldReplaceFindsTextAtTheStart()
+        {
+            OldProgressTextControl notes = new OldProgressTextControl();
+            Ui.Show(notes, form =>
+            {
+                notes.Text = "Seen by Dr Lee";
+                notes.Replace("Seen by Dr Lee", "Seen by Dr Ng", PT.GeneralNote, false);
+                Assert.Equal("Seen by Dr Ng", notes.Text);
+            });
+        }
+
         [Theory, InlineData(false), InlineData(true)]
         public void SectionsGoInKeywordOrder(bool old)
         {
