@@ -237,7 +237,7 @@ namespace CalriTia
         }
 
         public void DisposeControl()
-        { }
+        { this.Dispose(); }
 
         #region Interface Members
         void IProgressTextControl.Select(int start, int length)

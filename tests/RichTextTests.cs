@@ -121,6 +121,17 @@ namespace CalriTia.Tests
             });
         }
 
+        [Fact]
+        public void OldDisposeControlTakesItOffTheForm()
+        {
+            IProgressTextControl notes = new OldProgressTextControl();
+            Ui.Show((Control)notes, form =>
+            {
+                notes.DisposeControl();
+                Assert.Empty(form.Controls);
+            });
+        }
+
         [Theory, InlineData(false), InlineData(true)]
         public void SectionsGoInKeywordOrder(bool old)
         {
