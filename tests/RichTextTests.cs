@@ -270,11 +270,11 @@ namespace CalriTia.Tests
             table.Rows.Add("Salbutamol", "2 puffs\nas needed");
             Ui.Show(letter, form =>
             {
-                RTFTable rtf = new RTFTable();
+                RTFTable rtf = new RTFTable { RowsPerPage = 1 };
                 rtf.InsertTable("[Meds]", table.DefaultView, letter);
                 rtf.InsertTable("[None]", table.Clone(), letter);
                 rtf.InsertRtf("[Name]", @"{\rtf1 {\i Ann}}", letter);
-                Assert.Equal("Drugs:\nAspirin\t100 mg\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\n", letter.Text);
+                Assert.Equal("Drugs:\nAspirin\t100 mg\n\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\n", letter.Text);
                 Assert.Equal(2, Regex.Matches(letter.Rtf, @"\\i Ann").Count);
                 rtf.InsertText("Ann", "Bob", letter);
                 rtf.InsertString("Bob", "Cy", letter);
@@ -293,7 +293,7 @@ namespace CalriTia.Tests
             RTFTable rtf = new RTFTable();
             string first = rtf.GetRtfStringFromTable(table);
             string[] rows = first.Split(new[] { @"\row" }, StringSplitOptions.None);
-            Assert.Equal(new[] { 34, 67 }, Enumerable.Range(0, rows.Length).Where(i => rows[i].StartsWith(@"\pard\page")));
+            Assert.Equal(new[] { 33, 66 }, Enumerable.Range(0, rows.Length).Where(i => rows[i].StartsWith(@"\pard\page")));
             Assert.StartsWith(@"{\rtf1\fs20\trowd\cellx2000\cellx4000\pard\intbl a0\cell b0\cell\row", first);
             Assert.EndsWith(@"\row\pard}", first);
             Assert.StartsWith(@"\trowd\cellx1000\cellx2000\pard", rtf.GetRtfStringFromTable(table, false));

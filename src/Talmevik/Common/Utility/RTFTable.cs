@@ -250,10 +250,9 @@ namespace Talmevik.Common.Utility
                     //rebuild sb for the next row
                     sbBuildRow.Remove(0, sbBuildRow.Length);
 
-                    // The x > 0 check stops a break after the first row, since 0 % n is 0. With 33
-                    // the breaks fall after rows 33, 66 and so on, so the first page holds 34 rows
-                    // and later pages 33.
-                    if (x > 0 && (x % this.RowsPerPage == 0))
+                    // A break follows every RowsPerPage rows but not the last row: 10 rows at 4 a
+                    // page give pages of 4, 4 and 2.
+                    if (x + 1 < dt.Rows.Count && ((x + 1) % this.RowsPerPage == 0))
                     {
                         sb.Append("\\pard\\page");
                     }
@@ -467,7 +466,7 @@ namespace Talmevik.Common.Utility
                     //rebuild sb for the next row
                     sbBuildRow.Remove(0, sbBuildRow.Length);
 
-                    if (x > 0 && (x % this.RowsPerPage == 0))
+                    if (x + 1 < dt.Rows.Count && ((x + 1) % this.RowsPerPage == 0))
                     {
                         sb.Append("\\pard\\page");
                     }
