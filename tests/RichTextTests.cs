@@ -296,7 +296,7 @@ namespace CalriTia.Tests
             Assert.Equal(new[] { 33, 66 }, Enumerable.Range(0, rows.Length).Where(i => rows[i].StartsWith(@"\pard\page")));
             Assert.StartsWith(@"{\rtf1\fs20\trowd\cellx2000\cellx4000\pard\intbl a0\cell b0\cell\row", first);
             Assert.EndsWith(@"\row\pard}", first);
-            Assert.StartsWith(@"\trowd\cellx1000\cellx2000\pard", rtf.GetRtfStringFromTable(table, false));
+            Assert.StartsWith(@"\trowd\cellx2000\cellx4000\pard", rtf.GetRtfStringFromTable(table, false));
             Assert.EndsWith(@"\row\pard", rtf.GetRtfStringFromTable(table, false));
 
             RTFTable sized = new RTFTable { UseFixedColumns = false, RowsPerPage = 10 };

@@ -168,8 +168,7 @@ namespace Talmevik.Common.Utility
 
                 // When no sizes are stored yet, each column of dt gets FixedColumnWidth plus
                 // ColumnRenderOffset (2000 with defaults). When sizes exist, only the keys already
-                // stored are reset, to FixedColumnWidth alone (1000 with defaults), and no new
-                // column is added.
+                // stored are reset, to the same width, and no new column is added.
                 if (UseFixedColumns)
                 {
                     //add column width to components of the hash table
@@ -189,7 +188,7 @@ namespace Talmevik.Common.Utility
                             l.Add(key);
 
                         for (short i1 = 0; i1 < l.Count; i1++)
-                            htColumnSizes[l[i1]] = this.FixedColumnWidth;
+                            setColumnSizes(l[i1], this.FixedColumnWidth);
 
                     }
                 }
@@ -413,7 +412,7 @@ namespace Talmevik.Common.Utility
                             l.Add(key);
 
                         for (short i1 = 0; i1 < l.Count; i1++)
-                            htColumnSizes[l[i1]] = this.FixedColumnWidth;
+                            setColumnSizes(l[i1], this.FixedColumnWidth);
 
                     }
                 }
