@@ -49,6 +49,15 @@ namespace CalriTia.Tests
             return box;
         }
 
+        private static DataTable Drugs()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("Drug");
+            table.Columns.Add("Dose");
+            table.Rows.Add("Aspirin", "100 mg");
+            return table;
+        }
+
         [Fact]
         public void ProgressNotesAddUpdateAppendAndRoundTrip()
         {
@@ -263,10 +272,7 @@ namespace CalriTia.Tests
         public void TableReplacesItsPlaceholderWithRowsOfCells()
         {
             TextControl letter = Letter("Drugs:\n[Meds] end\n[Name] and [Name]\n[None]");
-            DataTable table = new DataTable();
-            table.Columns.Add("Drug");
-            table.Columns.Add("Dose");
-            table.Rows.Add("Aspirin", "100 mg");
+            DataTable table = Drugs();
             table.Rows.Add("Salbutamol", "2 puffs\nas needed");
             Ui.Show(letter, form =>
             {
@@ -306,6 +312,21 @@ namespace CalriTia.Tests
             Assert.Contains(@"\cellx4000\cellx6500\pard", second);
             Assert.Equal(6, Regex.Matches(second, @"\\page").Count);
             Assert.Equal("", sized.GetRtfStringFromTable(table.Clone()));
+        }
+
+        [Fact]
+        public void TableLeavesOutColumnsWithoutAWidth()
+        {
+            TextControl letter = Letter("Drugs:\n[Meds]");
+            DataTable table = Drugs();
+            RTFTable rtf = new RTFTable { UseFixedColumns = false };
+            rtf.setColumnSizes("Dose", 500);
+            Ui.Show(letter, form =>
+            {
+                rtf.InsertTable("[Meds]", table, letter);
+                Assert.Equal("Drugs:\n100 mg\n", letter.Text);
+                Assert.Contains(@"\trowd\cellx1500\pard\intbl 100 mg\cell\row", rtf.GetRtfStringFromTable(table));
+            });
         }
     }
 }

@@ -203,8 +203,9 @@ namespace Talmevik.Common.Utility
                 i = 0;
                 foreach (DataColumn dc in dt.Columns)
                 {
-                    // Every column of dt needs an entry here. Unboxing a missing entry's null
-                    // throws.
+                    // A column without a stored width is left out, as in the rows below.
+                    if (!htColumnSizes.Contains(dc.ColumnName))
+                        continue;
                     i += (int)htColumnSizes[dc.ColumnName];
                     // \cellx takes a cell's right edge, not its width, so the widths are summed.
                     // Three columns of 2000 give \cellx2000\cellx4000\cellx6000.
@@ -427,6 +428,8 @@ namespace Talmevik.Common.Utility
                 i = 0;
                 foreach (DataColumn dc in dt.Columns)
                 {
+                    if (!htColumnSizes.Contains(dc.ColumnName))
+                        continue;
                     i += (int)htColumnSizes[dc.ColumnName];
                     sb.Append("\\cellx" + i);
                 }
