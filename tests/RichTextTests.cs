@@ -284,8 +284,7 @@ namespace CalriTia.Tests
                 Assert.Equal(2, Regex.Matches(letter.Rtf, @"\\i Ann").Count);
                 rtf.InsertText("Ann", "Bob", letter);
                 rtf.InsertString("Bob", "Cy", letter);
-                Assert.Equal(2, Regex.Matches(letter.Text, "Cy").Count);
-                Assert.DoesNotContain("Bob", letter.Text);
+                Assert.EndsWith(" end\nCy and Cy\n", letter.Text);
             });
         }
 

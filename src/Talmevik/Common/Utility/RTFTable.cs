@@ -300,7 +300,7 @@ namespace Talmevik.Common.Utility
             if (richTextBox.Selection.Length > 0)
             {
                 // Select the text we want to replace with the text from the database
-                richTextBox.Selection.Load("{\\rtf1\\fs20 " + text + " }", StringStreamType.RichTextFormat);
+                richTextBox.Selection.Load("{\\rtf1\\fs20 " + text + "}", StringStreamType.RichTextFormat);
 
                 //call again to replace any further occurrences of the search text
                 InsertString(selText, text, richTextBox);
