@@ -95,6 +95,18 @@ namespace CalriTia.Tests
         }
 
         [Fact]
+        public void RtfNotesKeepCharactersAboveAscii()
+        {
+            ProgressTextControl notes = new ProgressTextControl();
+            Ui.Show(notes, form =>
+            {
+                notes.Rtf = @"{\rtf1 Ødegård}";
+                notes.AppendText(@"{\rtf1 5 €}", "", true);
+                Assert.Equal("Ødegård\nEntry appended:\n5 €", notes.Text);
+            });
+        }
+
+        [Fact]
         public void OldProgressNotesWorkFromTheFirstSectionAtPositionZero()
         {
             OldProgressTextControl notes = new OldProgressTextControl();

@@ -113,7 +113,7 @@ namespace TXTextControl
             get { return base.Rtf; }
             set
             {
-                base.Rtf = value;
+                base.Rtf = ReadableRtf(value);
                 OnTextChanged(EventArgs.Empty);
             }
         }
@@ -266,6 +266,12 @@ namespace TXTextControl
             return Regex.Replace(rtf, @"\\par(?![a-z])(?!.*\\par(?![a-z]))", "", RegexOptions.Singleline);
         }
 
+        // Mono's RichTextBox reads a character above 0x7F in RTF as "?", so each is written as \u.
+        private static string ReadableRtf(string rtf)
+        {
+            return Regex.Replace(rtf, @"[^\x00-\x7F]", m => "\\u" + (short)m.Value[0] + "?");
+        }
+
         // Replaces the selection with the RTF; the caret ends after it. Mono's RichTextBox puts
         // RTF of several paragraphs in mid-text with the rest of the line in the wrong place, so
         // the text after the selection is taken off, the RTF goes in at the end and that text is
@@ -281,7 +287,7 @@ namespace TXTextControl
             string tail = SelectedText.Length > 0 ? WrittenRtf(SelectedRtf, SelectedText) : null;
             Select(at, length - at);
             SelectedText = "";
-            SelectedRtf = rtf;
+            SelectedRtf = ReadableRtf(rtf);
             int caret = TextLength;
             Select(caret, 0);
             if (tail != null)
