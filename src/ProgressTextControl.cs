@@ -97,9 +97,9 @@ namespace CalriTia
             get
             {
                 var sel = this.Selection;
-                // Size is held in twentieths of a point, as InsertTextAsRtf writes it. Integer
-                // division drops the fraction, so 230 gives 11.
-                return new Font(sel.FontName, sel.FontSize / 20);
+                // Size is held in twentieths of a point, as InsertTextAsRtf writes it, so 210
+                // gives 10.5.
+                return new Font(sel.FontName, sel.FontSize / 20f);
             }
         }
 
@@ -370,6 +370,7 @@ namespace CalriTia
                 addNewLine = true;
             }
 
+            var length = this.Text.Length;
             if (isRtf)
             {
                 this.LoadRtf(note);
@@ -381,7 +382,7 @@ namespace CalriTia
 
             if (!addNewLine)
             {
-                this.MoveCaret(position + note.Length);
+                this.MoveCaret(position + this.Text.Length - length);
                 this.InsertTextAsRtf("\n");
             }
         }

@@ -49,6 +49,15 @@ namespace CalriTia.Tests
             return box;
         }
 
+        private static DataTable Drugs()
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add("Drug");
+            table.Columns.Add("Dose");
+            table.Rows.Add("Aspirin", "100 mg");
+            return table;
+        }
+
         [Fact]
         public void ProgressNotesAddUpdateAppendAndRoundTrip()
         {
@@ -74,6 +83,30 @@ namespace CalriTia.Tests
         }
 
         [Fact]
+        public void SelectionFontKeepsAFractionalSize()
+        {
+            IProgressTextControl notes = new ProgressTextControl();
+            Ui.Show((Control)notes, form =>
+            {
+                notes.InsertTextAsRtf("Small", new Font(FontFamily.GenericSansSerif, 10.5f));
+                notes.Select(0, 5);
+                Assert.Equal(10.5f, notes.SelectionFont.SizeInPoints);
+            });
+        }
+
+        [Fact]
+        public void RtfNotesKeepCharactersAboveAscii()
+        {
+            ProgressTextControl notes = new ProgressTextControl();
+            Ui.Show(notes, form =>
+            {
+                notes.Rtf = @"{\rtf1 Ødegård}";
+                notes.AppendText(@"{\rtf1 5 €}", "", true);
+                Assert.Equal("Ødegård\nEntry appended:\n5 €", notes.Text);
+            });
+        }
+
+        [Fact]
         public void OldProgressNotesWorkFromTheFirstSectionAtPositionZero()
         {
             OldProgressTextControl notes = new OldProgressTextControl();
@@ -94,6 +127,29 @@ namespace CalriTia.Tests
                 Assert.Equal("Big", notes.SelectedText);
                 Assert.True(notes.SelectionFont.Italic);
                 Assert.Equal(16, notes.SelectionFont.SizeInPoints);
+            });
+        }
+
+        [Fact]
+        public void OldReplaceFindsTextAtTheStart()
+        {
+            OldProgressTextControl notes = new OldProgressTextControl();
+            Ui.Show(notes, form =>
+            {
+                notes.Text = "Seen by Dr Lee";
+                notes.Replace("Seen by Dr Lee", "Seen by Dr Ng", PT.GeneralNote, false);
+                Assert.Equal("Seen by Dr Ng", notes.Text);
+            });
+        }
+
+        [Fact]
+        public void OldDisposeControlTakesItOffTheForm()
+        {
+            IProgressTextControl notes = new OldProgressTextControl();
+            Ui.Show((Control)notes, form =>
+            {
+                notes.DisposeControl();
+                Assert.Empty(form.Controls);
             });
         }
 
@@ -127,6 +183,19 @@ namespace CalriTia.Tests
                 Assert.Equal("\nHistory:\nSmoker\nAllergies:\nSmoker", notes.Text);
                 notes.AddNotes(PT.HistoryNote, "Smoker", false);
                 Assert.Equal("Smoker\nSmoker", notes.GetTextByKey(PT.HistoryNote, false));
+            });
+        }
+
+        [Theory, InlineData(false), InlineData(true)]
+        public void TheBreakAfterAnRtfNoteFollowsItsText(bool old)
+        {
+            IProgressTextControl notes = Notes(old);
+            Ui.Show((Control)notes, form =>
+            {
+                notes.AddNotes(PT.HistoryNote, "Smoker\n", false);
+                notes.AddNotes(PT.Allergies, "None known", false);
+                notes.AddNotes(PT.HistoryNote, @"{\rtf1 {\b Asthma}}", true);
+                Assert.Equal("\nHistory:\nSmoker\nAsthma\n\nAllergies:\nNone known", notes.Text);
             });
         }
 
@@ -215,23 +284,19 @@ namespace CalriTia.Tests
         public void TableReplacesItsPlaceholderWithRowsOfCells()
         {
             TextControl letter = Letter("Drugs:\n[Meds] end\n[Name] and [Name]\n[None]");
-            DataTable table = new DataTable();
-            table.Columns.Add("Drug");
-            table.Columns.Add("Dose");
-            table.Rows.Add("Aspirin", "100 mg");
+            DataTable table = Drugs();
             table.Rows.Add("Salbutamol", "2 puffs\nas needed");
             Ui.Show(letter, form =>
             {
-                RTFTable rtf = new RTFTable();
+                RTFTable rtf = new RTFTable { RowsPerPage = 1 };
                 rtf.InsertTable("[Meds]", table.DefaultView, letter);
                 rtf.InsertTable("[None]", table.Clone(), letter);
                 rtf.InsertRtf("[Name]", @"{\rtf1 {\i Ann}}", letter);
-                Assert.Equal("Drugs:\nAspirin\t100 mg\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\n", letter.Text);
+                Assert.Equal("Drugs:\nAspirin\t100 mg\n\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\n", letter.Text);
                 Assert.Equal(2, Regex.Matches(letter.Rtf, @"\\i Ann").Count);
                 rtf.InsertText("Ann", "Bob", letter);
                 rtf.InsertString("Bob", "Cy", letter);
-                Assert.Equal(2, Regex.Matches(letter.Text, "Cy").Count);
-                Assert.DoesNotContain("Bob", letter.Text);
+                Assert.EndsWith(" end\nCy and Cy\n", letter.Text);
             });
         }
 
@@ -245,10 +310,10 @@ namespace CalriTia.Tests
             RTFTable rtf = new RTFTable();
             string first = rtf.GetRtfStringFromTable(table);
             string[] rows = first.Split(new[] { @"\row" }, StringSplitOptions.None);
-            Assert.Equal(new[] { 34, 67 }, Enumerable.Range(0, rows.Length).Where(i => rows[i].StartsWith(@"\pard\page")));
+            Assert.Equal(new[] { 33, 66 }, Enumerable.Range(0, rows.Length).Where(i => rows[i].StartsWith(@"\pard\page")));
             Assert.StartsWith(@"{\rtf1\fs20\trowd\cellx2000\cellx4000\pard\intbl a0\cell b0\cell\row", first);
             Assert.EndsWith(@"\row\pard}", first);
-            Assert.StartsWith(@"\trowd\cellx1000\cellx2000\pard", rtf.GetRtfStringFromTable(table, false));
+            Assert.StartsWith(@"\trowd\cellx2000\cellx4000\pard", rtf.GetRtfStringFromTable(table, false));
             Assert.EndsWith(@"\row\pard", rtf.GetRtfStringFromTable(table, false));
 
             RTFTable sized = new RTFTable { UseFixedColumns = false, RowsPerPage = 10 };
@@ -258,6 +323,21 @@ namespace CalriTia.Tests
             Assert.Contains(@"\cellx4000\cellx6500\pard", second);
             Assert.Equal(6, Regex.Matches(second, @"\\page").Count);
             Assert.Equal("", sized.GetRtfStringFromTable(table.Clone()));
+        }
+
+        [Fact]
+        public void TableLeavesOutColumnsWithoutAWidth()
+        {
+            TextControl letter = Letter("Drugs:\n[Meds]");
+            DataTable table = Drugs();
+            RTFTable rtf = new RTFTable { UseFixedColumns = false };
+            rtf.setColumnSizes("Dose", 500);
+            Ui.Show(letter, form =>
+            {
+                rtf.InsertTable("[Meds]", table, letter);
+                Assert.Equal("Drugs:\n100 mg\n", letter.Text);
+                Assert.Contains(@"\trowd\cellx1500\pard\intbl 100 mg\cell\row", rtf.GetRtfStringFromTable(table));
+            });
         }
     }
 }

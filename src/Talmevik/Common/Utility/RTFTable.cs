@@ -168,8 +168,7 @@ namespace Talmevik.Common.Utility
 
                 // When no sizes are stored yet, each column of dt gets FixedColumnWidth plus
                 // ColumnRenderOffset (2000 with defaults). When sizes exist, only the keys already
-                // stored are reset, to FixedColumnWidth alone (1000 with defaults), and no new
-                // column is added.
+                // stored are reset, to the same width, and no new column is added.
                 if (UseFixedColumns)
                 {
                     //add column width to components of the hash table
@@ -189,7 +188,7 @@ namespace Talmevik.Common.Utility
                             l.Add(key);
 
                         for (short i1 = 0; i1 < l.Count; i1++)
-                            htColumnSizes[l[i1]] = this.FixedColumnWidth;
+                            setColumnSizes(l[i1], this.FixedColumnWidth);
 
                     }
                 }
@@ -204,8 +203,9 @@ namespace Talmevik.Common.Utility
                 i = 0;
                 foreach (DataColumn dc in dt.Columns)
                 {
-                    // Every column of dt needs an entry here. Unboxing a missing entry's null
-                    // throws.
+                    // A column without a stored width is left out, as in the rows below.
+                    if (!htColumnSizes.Contains(dc.ColumnName))
+                        continue;
                     i += (int)htColumnSizes[dc.ColumnName];
                     // \cellx takes a cell's right edge, not its width, so the widths are summed.
                     // Three columns of 2000 give \cellx2000\cellx4000\cellx6000.
@@ -250,10 +250,9 @@ namespace Talmevik.Common.Utility
                     //rebuild sb for the next row
                     sbBuildRow.Remove(0, sbBuildRow.Length);
 
-                    // The x > 0 check stops a break after the first row, since 0 % n is 0. With 33
-                    // the breaks fall after rows 33, 66 and so on, so the first page holds 34 rows
-                    // and later pages 33.
-                    if (x > 0 && (x % this.RowsPerPage == 0))
+                    // A break follows every RowsPerPage rows but not the last row: 10 rows at 4 a
+                    // page give pages of 4, 4 and 2.
+                    if (x + 1 < dt.Rows.Count && ((x + 1) % this.RowsPerPage == 0))
                     {
                         sb.Append("\\pard\\page");
                     }
@@ -301,7 +300,7 @@ namespace Talmevik.Common.Utility
             if (richTextBox.Selection.Length > 0)
             {
                 // Select the text we want to replace with the text from the database
-                richTextBox.Selection.Load("{\\rtf1\\fs20 " + text + " }", StringStreamType.RichTextFormat);
+                richTextBox.Selection.Load("{\\rtf1\\fs20 " + text + "}", StringStreamType.RichTextFormat);
 
                 //call again to replace any further occurrences of the search text
                 InsertString(selText, text, richTextBox);
@@ -414,7 +413,7 @@ namespace Talmevik.Common.Utility
                             l.Add(key);
 
                         for (short i1 = 0; i1 < l.Count; i1++)
-                            htColumnSizes[l[i1]] = this.FixedColumnWidth;
+                            setColumnSizes(l[i1], this.FixedColumnWidth);
 
                     }
                 }
@@ -429,6 +428,8 @@ namespace Talmevik.Common.Utility
                 i = 0;
                 foreach (DataColumn dc in dt.Columns)
                 {
+                    if (!htColumnSizes.Contains(dc.ColumnName))
+                        continue;
                     i += (int)htColumnSizes[dc.ColumnName];
                     sb.Append("\\cellx" + i);
                 }
@@ -467,7 +468,7 @@ namespace Talmevik.Common.Utility
                     //rebuild sb for the next row
                     sbBuildRow.Remove(0, sbBuildRow.Length);
 
-                    if (x > 0 && (x % this.RowsPerPage == 0))
+                    if (x + 1 < dt.Rows.Count && ((x + 1) % this.RowsPerPage == 0))
                     {
                         sb.Append("\\pard\\page");
                     }
