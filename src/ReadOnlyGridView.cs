@@ -379,8 +379,6 @@ namespace CalriTia
         protected override void Dispose(bool disposing)
         {
             if (disposing && components != null) components.Dispose();
-            // The binding source is cleared even when disposing is false.
-            if (_bindingSource != null) _bindingSource.Clear();
 
             base.Dispose(disposing);
         }

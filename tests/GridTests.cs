@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
@@ -405,6 +406,8 @@ namespace CalriTia.Tests
                     ReadOnlyGridView.ShowFilterRow = false;
                 }
             });
+            Assert.Equal(5, rows.Count);
+            Ui.Show(new Picker { DataSource = new DataTable { Columns = { "Name" } } }, form => { });
         }
     }
 }
