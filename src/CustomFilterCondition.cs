@@ -28,9 +28,9 @@ namespace CalriTia
             // Only DateTime columns are filtered here. For any other column every row passes.
             if (this.Column.DataType.Name == "DateTime" || this.Column.Editor.ExpectedType.Name == "DateTime")
             {
-                if (row.Cells[this.Column.Key] == null || row.Cells[this.Column.Key].Value == null)
+                if (row.Cells[this.Column.Key] == null || row.Cells[this.Column.Key].Value == null || row.Cells[this.Column.Key].Value is DBNull)
                 {
-                    // An empty cell matches only when the filter value is empty too.
+                    // An empty cell, null or DBNull, matches only when the filter value is empty too.
                     if (string.IsNullOrEmpty(this.CompareValue.ToString()))
                         return true;
                     return false;

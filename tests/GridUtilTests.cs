@@ -55,7 +55,7 @@ namespace CalriTia.Tests
         }
 
         static string Widths(UltraGrid grid) => string.Join(" ", grid.DisplayLayout.Bands[0].Columns.Where(c => !c.Hidden).OrderBy(c => c.Header.VisiblePosition).Select(c => c.Header.Caption + "=" + c.Width));
-        static string Shown(UltraGrid grid) => string.Join(",", grid.Rows.GetFilteredInNonGroupByRows().Select(r => ((Entry)r.ListObject).Name));
+        static string Shown(UltraGrid grid) => string.Join(",", grid.Rows.GetFilteredInNonGroupByRows().Select(r => r.Cells["Name"].Value));
         static TextBox Editor(UltraGrid grid) => Ui.All(grid).OfType<TextBox>().FirstOrDefault(t => t.Visible);
         static void Key(Control control, Keys key) =>
             control.GetType().GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { new KeyEventArgs(key) });
@@ -162,6 +162,11 @@ namespace CalriTia.Tests
             Assert.Equal("Rent,Refund,None,Later", shown("When", Op.Equals, ""));
             Assert.Equal("Rent,Refund,Later", shown("When", Op.Equals, "soon"));
             Assert.Equal("Rent,Refund,None,Later", shown("Name", Op.Equals, "Rent"));
+            DataTable table = new DataTable { Columns = { "Name", { "When", typeof(DateTime) } } };
+            table.Rows.Add("Rent", new DateTime(2024, 5, 3));
+            table.Rows.Add("None", DBNull.Value);
+            grid.DataSource = table;
+            Assert.Equal("Rent", shown("When", Op.Equals, day));
         }
 
         [Fact]
