@@ -189,13 +189,15 @@ namespace CalriTia
             if (allowEdit)
             {
                 grid.KeyActionMappings.Add(new Infragistics.Win.UltraWinGrid.GridKeyActionMapping(Keys.Return, Infragistics.Win.UltraWinGrid.UltraGridAction.ExitEditMode, Infragistics.Win.UltraWinGrid.UltraGridState.InEdit, Infragistics.Win.UltraWinGrid.UltraGridState.Cell, Infragistics.Win.SpecialKeys.None, Infragistics.Win.SpecialKeys.None));
-                // Each call adds another Return mapping and another handler, so calling this twice
-                // on one grid doubles them.
+                // Each call adds another Return mapping; the handlers are detached before they are
+                // attached, so calling this twice on one grid does not double them.
+                grid.CellDataError -= new CellDataErrorEventHandler(GridCellDataError);
                 grid.CellDataError += new CellDataErrorEventHandler(GridCellDataError);
             }
 
             if (excelLikeKeyNavigate)
             {
+                grid.KeyDown -= new KeyEventHandler(grid_KeyDown);
                 grid.KeyDown += new KeyEventHandler(grid_KeyDown);
             }
         }

@@ -84,15 +84,16 @@ namespace CalriTia.Tests
                 grid.DisplayLayout.Override.AllowUpdate = DefaultableBoolean.True;
                 grid.DisplayLayout.Override.CellClickAction = CellClickAction.Edit;
                 UltraGridUtil.FormatFinacialGrid(grid);
+                UltraGridUtil.FormatFinacialGrid(grid);
                 UltraGridUtil.ShowFilterRow(grid);
                 UltraGridColumn amount = grid.DisplayLayout.Bands[0].Columns["Amount"];
                 Assert.Equal("1,234.50|(1,234.50)| |10.00|Right", string.Join("|", entries.Select(x => x.Amount.ToString(amount.Format))) + "|" + amount.CellAppearance.TextHAlign);
 
                 Type(grid, grid.Rows[0], "Amount", "lots");
                 Assert.Equal(1234.5m, entries[0].Amount);
-                Type(grid, grid.Rows[0], "Amount");
+                Type(grid, grid.Rows[0], "Name");
                 Key(Editor(grid), Keys.Right);
-                Assert.True(Editor(grid) != null && grid.ActiveCell.Column.Key == "When");
+                Assert.True(Editor(grid) != null && grid.ActiveCell.Column.Key == "Amount");
                 Key(Editor(grid), Keys.Down);
                 Assert.True(Editor(grid) != null && grid.ActiveCell.Row.Index == 1);
 
