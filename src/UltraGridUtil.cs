@@ -88,6 +88,7 @@ namespace CalriTia
                 if (layout != String.Empty)
                 {
                     MemoryStream memStream = new MemoryStream(Encoding.Default.GetBytes(layout));
+                    bool loaded = true;
                     try
                     {
                         grid.DisplayLayout.LoadFromXml(memStream);
@@ -97,6 +98,7 @@ namespace CalriTia
                         // A stored layout that fails to parse is dropped by resetting the grid
                         // rather than leaving it half loaded.
                         grid.DisplayLayout.Reset();
+                        loaded = false;
                     }
 
                     // Columns visible before the load become visible again with their earlier
@@ -137,7 +139,7 @@ namespace CalriTia
                         File.Delete(layoutFile);
                     }
                     if (File.Exists(layoutFile)) { File.Delete(layoutFile); }
-                    return true;
+                    return loaded;
                 }
 
                 // Reached when nothing is stored; the temp file is deleted and the grid is left as

@@ -13,6 +13,7 @@ using Infragistics.Win.UltraWinGrid;
 using Microsoft.Win32;
 using NPOI.HSSF.UserModel;
 using NPOI.SS.UserModel;
+using Talmevik.Common.Ultility;
 using Xunit;
 using Op = Infragistics.Win.UltraWinGrid.FilterComparisionOperator;
 
@@ -122,6 +123,8 @@ namespace CalriTia.Tests
             Assert.True(UltraGridUtil.LoadGridLayout(Stored, fresh));
             Assert.Equal("When=0 Item=0 Amount=140", Widths(fresh));
             UltraGridUtil.ClearGridLayout(Stored, fresh);
+            Assert.False(UltraGridUtil.LoadGridLayout(Stored, fresh));
+            RegistryHelper.SaveSettingAsObject("GridSettings", Stored, "<Layout><Band><Column Key=\"Amount\" Width=\"oops\"");
             Assert.False(UltraGridUtil.LoadGridLayout(Stored, fresh));
 
             UltraGrid shorter = Grid(new[] { new { Name = "", Amount = 0m } }.ToList());
