@@ -103,9 +103,9 @@ namespace CalriTia
         {
             try
             {
-                // Only nullable DateTime columns get "tt" rewritten to Excel's AM/PM token; every
-                // other column passes its grid format through unchanged, null included.
-                if (e.Column.DataType == typeof(DateTime?)
+                // DateTime and nullable DateTime columns get "tt" rewritten to Excel's AM/PM token;
+                // every other column passes its grid format through unchanged, null included.
+                if ((e.Column.DataType == typeof(DateTime) || e.Column.DataType == typeof(DateTime?))
               && e.Column.Format != null)
                     e.ExcelFormatStr = e.Column.Format.Replace("tt", @"AM/PM");
                 else

@@ -228,6 +228,11 @@ namespace CalriTia.Tests
                     Assert.Equal("MM/dd/yyyy hh:mm AM/PM", first[2].CellStyle.GetDataFormatString());
                     Assert.Equal(41, sheet.LastRowNum);
                 }
+                grid.DataSource = entries.Select(x => new { x.Name, When = x.When.GetValueOrDefault() }).ToList();
+                Ui.OnDialog(dialog => { Ui.All(dialog).OfType<ComboBox>().First(c => c.Text.StartsWith("Entries_")).Text = Path.Combine(dir, "dates"); Ui.Click(dialog, "Save"); });
+                GeneralControlUtils.ExportGridToExcel("Entries", grid);
+                using (FileStream stream = File.OpenRead(Path.Combine(dir, "dates.xls")))
+                    Assert.Equal("MM/dd/yyyy hh:mm AM/PM", new HSSFWorkbook(stream).GetSheetAt(0).GetRow(1).GetCell(1).CellStyle.GetDataFormatString());
                 object message = null;
                 Ui.OnDialog(dialog => { message = dialog.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(dialog); Ui.Click(dialog, "OK"); });
                 GeneralControlUtils.ExportGridToExcel("Entries", new UltraGrid { DataSource = new List<Entry>() });
