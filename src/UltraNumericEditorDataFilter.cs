@@ -51,9 +51,8 @@ namespace CalriTia
                 // This is called when the UltraNumberEditor is passing its value to the db. In this case the db doesnt want zero but null.
                 case ConversionDirection.EditorToOwner:
                     args.Handled = true;
-                    // Compares the text form, so a value whose text is "0.00" or "0.0" is not
-                    // treated as zero and is passed through unchanged.
-                    if ((args.Value != null && args.Value.ToString() == "0")) { return null; }
+                    // Any zero value (0, 0.00, -0) goes as null; DBNull and other numbers pass unchanged.
+                    if ((args.Value != null && args.Value != DBNull.Value && System.Convert.ToDouble(args.Value) == 0)) { return null; }
                     else { return args.Value; }
 
                 // This is called when the UltraNumberEditor is displaying a value from the db. In this case a null is shown as zero.

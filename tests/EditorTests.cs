@@ -168,7 +168,7 @@ namespace CalriTia.Tests
                 Retype(Box(host, "numCount"), "5");
                 form.ValidateChildren();
                 Assert.Equal(5, counter.Count);
-                Retype(Box(host, "numCount"), "0");
+                Retype(Box(host, "numCount"), "0.00");
                 form.ValidateChildren();
                 Assert.Null(counter.Count);
             });
