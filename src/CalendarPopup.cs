@@ -24,7 +24,7 @@ namespace CalriTia
                 // an invalid entry.
                 try
                 {
-                    _selDate = Convert.ToDateTime(value);
+                    _selDate = DateTime.Parse(value);
                     txDate.Text = value;
                 }
                 catch

@@ -41,6 +41,8 @@ namespace CalriTia.Tests
             TextBox box = Ui.Find<TextBox>(popup, "txDate");
             popup.Value = new DateTime(2024, 3, 5, 14, 0, 0);
             Assert.Equal(new DateTime(2024, 3, 5).ToShortDateString(), box.Text);
+            popup.Text = null;
+            Assert.Equal(new object[] { null, "" }, new object[] { popup.Value, box.Text });
             popup.Value = "not a date";
             Assert.Null(popup.Value);
             Assert.Equal("", box.Text);
