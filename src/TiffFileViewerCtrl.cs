@@ -40,9 +40,6 @@ namespace CalriTia
                     if (_bitmap != null)
                         _bitmap.Dispose();
 
-                    // This Image is never used or disposed. It keeps the file open and throws if
-                    // the file cannot be decoded, before FreeImage reads it.
-                    Image img = Image.FromFile(_filename);
                     _bitmap = new FreeImageBitmap(_filename);
                     // Resetting to the first frame keeps _curPage below _numOfPage for the new
                     // file. RefeshImage draws nothing if that fails.
