@@ -488,9 +488,9 @@ namespace CalriTia
             }
             TXTextControl.LoadSettings loadSettings = new LoadSettings();
             string triedFormats = string.Empty;
-            // Tries the extension's own format first, then moves through rtf, doc, docx and back
-            // to rtf until one loads or all three have been tried. The loop ends on the first load
-            // that does not throw.
+            // Tries the extension's own format first (rtf for any other extension), then moves
+            // through rtf, doc, docx and back to rtf until one loads or all three have been tried.
+            // The loop ends on the first load that does not throw.
             while (true)
             {
                 // Appends every format tried to one string, so the Contains checks below can tell
@@ -502,6 +502,7 @@ namespace CalriTia
                     switch (ext)
                     {
                         case ".rtf":
+                        default:
                             this._textCtrl.Load(fStream, StreamType.RichTextFormat, loadSettings);
                             break;
                         case ".doc":

@@ -262,6 +262,8 @@ namespace CalriTia.Tests
             Text("a.doc", @"{\rtf1\ansi Old {\i letter}\par}");
             Text("b.txt", "  <html><body>Result: <STRONG>high</STRONG></body></html>");
             Text("c.xyz", "\u0001\u0002 binary");
+            Text("d.rtx", @"{\rtf1\ansi Memo {\i eight} here.\par}");
+            Text("e", @"{\rtf1\ansi Reply {\b nine} here.\par}");
             DocumentViewerCtrl viewer = new DocumentViewerCtrl();
             Ui.Show(viewer, form =>
             {
@@ -274,6 +276,10 @@ namespace CalriTia.Tests
                 viewer.SelectedIndex = 2;
                 Until(() => info.Text == "No Viewer is available for this format, use External Viewer?");
                 Assert.False(text.Visible);
+                viewer.SelectedIndex = 3;
+                Until(() => text.Visible && text.Text.Trim() == "Memo eight here.");
+                viewer.SelectedIndex = 4;
+                Until(() => text.Visible && text.Text.Trim() == "Reply nine here.");
 
                 string title = null;
                 Ui.OnDialog(d => { title = d.Text; d.Close(); });
