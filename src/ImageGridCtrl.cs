@@ -60,8 +60,9 @@ namespace CalriTia
             get { return _thumbnailSize; }
             set
             {
-                // Only a real change resizes rows and drops the cached wait image, so the next use
-                // rebuilds it at the new size.
+                // Only a real change resizes rows and drops the cached wait and error images, so the
+                // next use rebuilds them at the new size. The error image is not disposed, as cells
+                // may still show it.
                 if (_thumbnailSize != value)
                 {
                     _thumbnailSize = value;
@@ -69,6 +70,7 @@ namespace CalriTia
                     if (_waitImage != null)
                         _waitImage.Dispose();
                     _waitImage = null;
+                    _errorImage = null;
                 }
             }
         }
@@ -88,7 +90,7 @@ namespace CalriTia
         }
 
         /// <summary>
-        /// Cached at the size in force when first built; a later size change does not rebuild it.
+        /// Built lazily at the current thumbnail size and cached until the size changes.
         /// </summary>
         private Image ErrorImage
         {
@@ -108,11 +110,13 @@ namespace CalriTia
             }
             set
             {
-                // A handler is added on every assignment and none is removed, so setting a table
-                // again adds another subscription to it.
+                // The old table's handler is removed, so only the bound table rebinds the grid.
+                // The thumbnail timer, once Load has created it, starts again for the new table.
+                if (_dt != null) _dt.ColumnChanged -= DataTable_ColumnChanged;
                 _dt = value;
                 ultraGrid.DataSource = _dt;
                 _dt.ColumnChanged += DataTable_ColumnChanged;
+                if (_timer != null) _timer.Enabled = true;
             }
         }
 
@@ -241,8 +245,8 @@ namespace CalriTia
                 return files;
 
             UltraGridRow row = ultraGrid.Rows[0];
-            // A check box value that is not a bool, such as DBNull, makes this cast throw.
-            var cells = row.Cells.OfType<UltraGridCell>().Where(c=> c.Column.Key.StartsWith("Sel") && (bool)c.Value).ToList();
+            // A check box value that is not a bool, such as DBNull, counts as unchecked.
+            var cells = row.Cells.OfType<UltraGridCell>().Where(c=> c.Column.Key.StartsWith("Sel") && c.Value is true).ToList();
             foreach (var cell in cells)
             {
                 // get the file and add to output
@@ -362,9 +366,6 @@ namespace CalriTia
                     {
                         // no more images to load... disable the timer
                         _timer.Enabled = false;
-                        // The timer is disposed here, so a new Load would be needed to start
-                        // loading again.
-                        _timer.Dispose();
                     }
                 }
             }

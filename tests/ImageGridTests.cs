@@ -53,7 +53,7 @@ namespace CalriTia.Tests
         }
 
         // The host's one-row table: ImgN, FileN and SelN per file.
-        private static ImageGridCtrl Grid(Folder folder, int height = 0)
+        private static DataTable Table(Folder folder)
         {
             List<string> files = folder.GetFileList();
             DataTable t = new DataTable();
@@ -66,7 +66,12 @@ namespace CalriTia.Tests
             DataRow r = t.NewRow();
             for (int i = 1; i <= files.Count; i++) { r["File" + i] = files[i - 1]; r["Sel" + i] = false; }
             t.Rows.Add(r);
-            return new ImageGridCtrl { DataTable = t, DocumentContainer = folder, Height = height };
+            return t;
+        }
+
+        private static ImageGridCtrl Grid(Folder folder, int height = 0)
+        {
+            return new ImageGridCtrl { DataTable = Table(folder), DocumentContainer = folder, Height = height };
         }
 
         private static object Img(ImageGridCtrl c, int n) { return c.DataTable.Rows[0]["Img" + n]; }
@@ -148,6 +153,17 @@ namespace CalriTia.Tests
                 Until(() => Shows(grid, 3, colors[2]));
                 Assert.True(Shows(grid, 1, colors[0]));
                 Assert.Same(typeof(ImageGridCtrl).GetField("_errorImage", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(grid), Img(grid, 2));
+
+                // A new table after loading finished, at a new size: all load, the old table no longer rebinds.
+                Wait(300);
+                DataTable old = grid.DataTable;
+                grid.ThumbnailSize = new Size(48, 48);
+                grid.DataTable = Table(folder);
+                Until(() => Shows(grid, 1, colors[0]) && Shows(grid, 3, colors[2]) && Img(grid, 2) is Image error && error.Size == grid.ThumbnailSize);
+                int rebinds = 0;
+                grid.ultraGrid.InitializeRow += (s, e) => rebinds++;
+                old.Rows[0]["File1"] = "";
+                Assert.Equal(0, rebinds);
             });
         }
 
@@ -172,6 +188,9 @@ namespace CalriTia.Tests
                 grid.SetSelect_UnSelect_All(false);
                 Assert.Empty(grid.GetSelectedFiles());
                 Assert.Equal(files, grid.GetActiveFile());
+                grid.DataTable.Rows[0]["Sel2"] = DBNull.Value;
+                grid.DataTable.Rows[0]["Sel3"] = true;
+                Assert.Equal(new[] { files[2] }, grid.GetSelectedFiles());
 
                 grid.DataTable = grid.DataTable.Clone();
                 Assert.Empty(grid.GetSelectedFiles());
