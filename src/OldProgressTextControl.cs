@@ -205,8 +205,9 @@ namespace CalriTia
                 return;
             }
 
-            int findCaret = Text.IndexOf(find, 0);
-            // Only the first occurrence is replaced.
+            int findCaret = Text.IndexOf(find, System.Math.Max(0, FindText(keyword, 0)));
+            // Only the first occurrence from the keyword on (from the start when the keyword is
+            // absent) is replaced, so the same text in an earlier section is left alone.
             if (findCaret >= 0)
             {
                 this.SelectionStart = findCaret;

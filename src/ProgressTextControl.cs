@@ -264,7 +264,7 @@ namespace CalriTia
             if (!string.IsNullOrEmpty(find))
             {
                 find = RefineText(find);
-                pos = full.IndexOf(find);
+                pos = full.IndexOf(find, Math.Max(0, FindText(keyword)));
             }
 
             // An empty or unmatched search text falls back to adding the text under the keyword.

@@ -172,7 +172,7 @@ namespace CalriTia.Tests
         }
 
         [Theory, InlineData(false), InlineData(true)]
-        public void ANoteAlreadyInItsSectionIsSkippedOnlyWithoutDuplicates(bool old)
+        public void ANoteIsSkippedOnlyWithoutDuplicatesAndUpdatedOnlyInItsSection(bool old)
         {
             IProgressTextControl notes = Notes(old);
             Ui.Show((Control)notes, form =>
@@ -183,6 +183,8 @@ namespace CalriTia.Tests
                 Assert.Equal("\nHistory:\nSmoker\nAllergies:\nSmoker", notes.Text);
                 notes.AddNotes(PT.HistoryNote, "Smoker", false);
                 Assert.Equal("Smoker\nSmoker", notes.GetTextByKey(PT.HistoryNote, false));
+                notes.UpdateText(PT.Allergies, "Codeine", false);
+                Assert.Equal("\nHistory:\nSmoker\nSmoker\nAllergies:\nCodeine", notes.Text);
             });
         }
 
