@@ -285,20 +285,24 @@ namespace CalriTia.Tests
         [Fact]
         public void TableReplacesItsPlaceholderWithRowsOfCells()
         {
-            TextControl letter = Letter("Drugs:\n[Meds] end\n[Name] and [Name]\n[None]");
+            TextControl letter = Letter("Drugs:\n[Meds] end\n[Name] and [Name]\n[None][Allergies]");
             DataTable table = Drugs();
             table.Rows.Add("Salbutamol", "2 puffs\nas needed");
+            DataTable allergies = new DataTable();
+            allergies.Columns.Add("Allergen");
+            allergies.Rows.Add("Latex");
             Ui.Show(letter, form =>
             {
                 RTFTable rtf = new RTFTable { RowsPerPage = 1 };
                 rtf.InsertTable("[Meds]", table.DefaultView, letter);
                 rtf.InsertTable("[None]", table.Clone(), letter);
+                rtf.InsertTable("[Allergies]", allergies, letter);
                 rtf.InsertRtf("[Name]", @"{\rtf1 {\i Ann}}", letter);
-                Assert.Equal("Drugs:\nAspirin\t100 mg\n\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\n", letter.Text);
+                Assert.Equal("Drugs:\nAspirin\t100 mg\n\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\nLatex\n", letter.Text);
                 Assert.Equal(2, Regex.Matches(letter.Rtf, @"\\i Ann").Count);
                 rtf.InsertText("Ann", "Bob", letter);
                 rtf.InsertString("Bob", "Cy", letter);
-                Assert.EndsWith(" end\nCy and Cy\n", letter.Text);
+                Assert.EndsWith(" end\nCy and Cy\nLatex\n", letter.Text);
             });
         }
 
@@ -317,6 +321,8 @@ namespace CalriTia.Tests
             Assert.EndsWith(@"\row\pard}", first);
             Assert.StartsWith(@"\trowd\cellx2000\cellx4000\pard", rtf.GetRtfStringFromTable(table, false));
             Assert.EndsWith(@"\row\pard", rtf.GetRtfStringFromTable(table, false));
+            table.Columns.Add("C");
+            Assert.StartsWith(@"{\rtf1\fs20\trowd\cellx2000\cellx4000\cellx6000\pard\intbl a0\cell b0\cell \cell\row", rtf.GetRtfStringFromTable(table));
 
             RTFTable sized = new RTFTable { UseFixedColumns = false, RowsPerPage = 10 };
             sized.setColumnSizes("A", 3000);

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using System.Drawing;
@@ -37,7 +36,7 @@ namespace Talmevik.Common.Utility
 
         private int m_columnWidths = 1000;
         /// <summary>
-        /// While true, each table build overwrites the widths in htColumnSizes with
+        /// While true, each table build overwrites the widths of its columns in htColumnSizes with
         /// FixedColumnWidth, so widths from setColumnSizes only take effect once this is turned
         /// off.
         /// </summary>
@@ -166,30 +165,14 @@ namespace Talmevik.Common.Utility
                 //create RTF code to build table
                 StringBuilder sbBuildRow;
 
-                // When no sizes are stored yet, each column of dt gets FixedColumnWidth plus
-                // ColumnRenderOffset (2000 with defaults). When sizes exist, only the keys already
-                // stored are reset, to the same width, and no new column is added.
+                // Each column of dt gets FixedColumnWidth plus ColumnRenderOffset (2000 with
+                // defaults), whether or not sizes are already stored.
                 if (UseFixedColumns)
                 {
                     //add column width to components of the hash table
-                    if (htColumnSizes.Count == 0)
+                    foreach (DataColumn dc in dt.Columns)
                     {
-                        foreach (DataColumn dc in dt.Columns)
-                        {
-                            setColumnSizes(dc.ColumnName, this.FixedColumnWidth);
-                        }
-                    }
-                    else
-                    {
-                        // The keys are copied into a list first because assigning through the
-                        // Hashtable while enumerating its Keys would invalidate the enumerator.
-                        List<string> l = new List<string>();
-                        foreach (string key in htColumnSizes.Keys)
-                            l.Add(key);
-
-                        for (short i1 = 0; i1 < l.Count; i1++)
-                            setColumnSizes(l[i1], this.FixedColumnWidth);
-
+                        setColumnSizes(dc.ColumnName, this.FixedColumnWidth);
                     }
                 }
 
@@ -399,22 +382,9 @@ namespace Talmevik.Common.Utility
                 if (UseFixedColumns)
                 {
                     //add column width to components of the hash table
-                    if (htColumnSizes.Count == 0)
+                    foreach (DataColumn dc in dt.Columns)
                     {
-                        foreach (DataColumn dc in dt.Columns)
-                        {
-                            setColumnSizes(dc.ColumnName, this.FixedColumnWidth);
-                        }
-                    }
-                    else
-                    {
-                        List<string> l = new List<string>();
-                        foreach (string key in htColumnSizes.Keys)
-                            l.Add(key);
-
-                        for (short i1 = 0; i1 < l.Count; i1++)
-                            setColumnSizes(l[i1], this.FixedColumnWidth);
-
+                        setColumnSizes(dc.ColumnName, this.FixedColumnWidth);
                     }
                 }
 
