@@ -84,6 +84,7 @@ namespace CalriTia
             saveFileDialog.InitialDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
             if (saveFileDialog.ShowDialog() == DialogResult.Cancel)
             {
+                saveFileDialog.Dispose();
                 return;
             }
             // Lets the form repaint where the dialog covered it before the export blocks the UI
@@ -93,6 +94,7 @@ namespace CalriTia
             gridExcelExporter.FileLimitBehaviour = FileLimitBehaviour.TruncateData;
             gridExcelExporter.InitializeColumn += new InitializeColumnEventHandler(GridToToExcel_InitializeColumn);
             gridExcelExporter.Export(grdSearchResult, saveFileDialog.FileName);
+            saveFileDialog.Dispose();
         }
 
         /// <summary>

@@ -294,6 +294,7 @@ namespace CalriTia
                     // toolbar.
                     _ultraGrid.DisplayLayout.Override.AllowDelete = DefaultableBoolean.False;
      
+                    tools["tbDelete"].SharedProps.Enabled = false;
                     tools["tbEdit"].SharedProps.Enabled = false;
                     tools["tbAdd"].SharedProps.Enabled = true;
                     tools["tbUpdate"].SharedProps.Enabled = false;
@@ -492,13 +493,16 @@ namespace CalriTia
                 if (IsEditing())
                 {
                     // Yes saves, No closes without saving, and Cancel keeps the form open.
-                    // SaveChange shows its own errors and does not throw them here.
+                    // SaveChange shows its own errors and does not throw them here; a save that
+                    // failed leaves the grid editing, so the form stays open too.
                     DialogResult rs = MessageBox.Show("The data has changed, do you want to save it before closing?", "Question",
                         MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
 
                     if (rs == DialogResult.Yes)
                     {
                         SaveChange();
+                        if (IsEditing())
+                            return false;
                     }
                     else if (rs == DialogResult.Cancel)
                     {

@@ -239,16 +239,20 @@ namespace CalriTia.Tests
                 Tool(view, "Update").PerformClick();
                 Assert.Equal("Save change error", caption);
                 Assert.True(view.IsEditing());
+                Ui.OnDialog(dialog => { Ui.Click(dialog, "Yes"); Ui.OnDialog(error => Ui.Click(error, "OK")); });
+                Assert.False(view.FormClosing());
+                Assert.True(view.IsEditing());
                 view.SaveError = null;
                 Tool(view, "Cancel").PerformClick();
                 Assert.Equal(1, view.Cancels);
-                Assert.False(view.IsEditing());
+                Assert.False(view.IsEditing() || Tool(view, "Delete").Enabled);
 
+                Tool(view, "Add").PerformClick();
                 Ui.Mouse(grid, "OnMouseDown", At(grid, rows[1], "Age"), MouseButtons.Right);
                 Person next = rows[2];
                 Ui.OnDialog(dialog => Ui.Click(dialog, "Yes"));
                 Tool(view, "Delete").PerformClick();
-                Assert.Equal(3, rows.Count);
+                Assert.Equal(4, rows.Count);
                 Assert.Same(next, view.CurrentItem);
                 Ui.OnDialog(dialog => Ui.Click(dialog, "Cancel"));
                 Assert.False(view.FormClosing());
