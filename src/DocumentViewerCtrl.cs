@@ -101,7 +101,7 @@ namespace CalriTia
             }
             catch (Exception ex)
             { 
-                
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
         }
 
@@ -493,9 +493,10 @@ namespace CalriTia
             // The loop ends on the first load that does not throw.
             while (true)
             {
-                // Appends every format tried to one string, so the Contains checks below can tell
-                // which formats have already been attempted.
-                triedFormats += ext;
+                // Appends every format tried to one string, each ended by ';' so that ".doc" is not
+                // found in ".docx", and the Contains checks below can tell which formats have
+                // already been attempted.
+                triedFormats += ext + ";";
 
                 try
                 {
@@ -521,7 +522,7 @@ namespace CalriTia
                     // is logged and ends the loop.
                     if (ex.Message.Contains("(01-1D01)")) // is of unrecognized format
                     {
-                        if (ext == ".rtf" && !triedFormats.Contains(".doc"))
+                        if (ext == ".rtf" && !triedFormats.Contains(".doc;"))
                         {
                             // try doc
                             ext = ".doc";
@@ -942,6 +943,8 @@ namespace CalriTia
                 toPrint.PrinterSettings = printDialog.PrinterSettings;
                 toPrint.PrintPage += new PrintPageEventHandler(this.pqrAll);
                 toPrint.Print();
+                // Images a cancelled print left on the stack are released too.
+                while (_printStack.Count > 0) _printStack.Pop().Dispose();
             }
         }
 
@@ -962,6 +965,7 @@ namespace CalriTia
                 }
                 catch (Exception ex)
                 { LogService.Logger.Fatal(ex); }
+                image.Dispose();
                 // One image per page. Printing continues while images remain on the stack.
                 e.HasMorePages = _printStack.Count > 0;
             }

@@ -61,14 +61,12 @@ namespace CalriTia
             set
             {
                 // Only a real change resizes rows and drops the cached wait and error images, so the
-                // next use rebuilds them at the new size. The error image is not disposed, as cells
-                // may still show it.
+                // next use rebuilds them at the new size. Neither is disposed, as cells may still
+                // show it.
                 if (_thumbnailSize != value)
                 {
                     _thumbnailSize = value;
                     ultraGrid.DisplayLayout.Override.DefaultRowHeight = _thumbnailSize.Height;
-                    if (_waitImage != null)
-                        _waitImage.Dispose();
                     _waitImage = null;
                     _errorImage = null;
                 }
@@ -348,7 +346,8 @@ namespace CalriTia
                     UltraGridCell cell = row.Cells.OfType<UltraGridCell>().Where(c => c.Column.Key.StartsWith("Img") && c.Value == DBNull.Value).FirstOrDefault();
                     if (cell != null)
                     {
-                        string file = (string)row.Cells[cell.Column.Key.Replace("Img", "File")].Value;
+                        // A cell holding no file gives null, which loads as the error image.
+                        string file = row.Cells[cell.Column.Key.Replace("Img", "File")].Value as string;
 
                         // first set placeholder image
                         Action<UltraGridCell, Image> setItemDelegate = SetItemImage;
@@ -356,7 +355,8 @@ namespace CalriTia
                         // placeholder while the load runs.
                         ultraGrid.BeginInvoke(setItemDelegate, cell, WaitImage);
 
-                        // asynchronously generate thumbnail
+                        // asynchronously generate thumbnail; the next tick waits for it
+                        _isLoading = true;
                         Func<string, Image> loadThumbnailDelegate = LoadThumbnail;
                         // Runs on a thread-pool thread; the cell travels as async state so the
                         // result lands in the right column.

@@ -39,6 +39,10 @@ namespace CalriTia
                     _filename = value;
                     if (_bitmap != null)
                         _bitmap.Dispose();
+                    // Cleared before the load, so a file that cannot be decoded leaves no disposed
+                    // bitmap to page through, and setting its name again retries it.
+                    _bitmap = null;
+                    _numOfPage = 0;
 
                     _bitmap = new FreeImageBitmap(_filename);
                     // Resetting to the first frame keeps _curPage below _numOfPage for the new
@@ -72,6 +76,8 @@ namespace CalriTia
                 _bitmap.Dispose();
                 _bitmap = null;
             }
+            // No page is left to turn to until the copy loads.
+            _numOfPage = 0;
             // The displayed Bitmap is detached before it is disposed, so the viewer never holds a
             // disposed image.
             if (imageViewerCtrl1.Image != null)
@@ -85,9 +91,13 @@ namespace CalriTia
                 // Overwrites oldFileName, then displays the copy. If either name is empty, the
                 // viewer is left cleared with no image.
                 File.Copy(fileName, oldFileName, true);
+                _filename = oldFileName;
                 _bitmap = new FreeImageAPI.FreeImageBitmap(oldFileName);
-                imageViewerCtrl1.Image = _bitmap.ToBitmap();
-                imageViewerCtrl1.FileName = oldFileName; 
+                // The copy may hold fewer pages than the file shown before, so it is shown from
+                // its first page with its own page count and name.
+                this._numOfPage = _bitmap.FrameCount;
+                _curPage = 0;
+                RefeshImage();
             }
         }
 		private void RefeshImage()
@@ -216,8 +226,9 @@ namespace CalriTia
             pd.PrinterSettings.Copies = 1;
             ResetPrintStack();
             // The shown Bitmap is pushed as it is, including any rotation applied in the viewer,
-            // so the printout matches the screen.
-            _printStack.Push(imageViewerCtrl1.Image);
+            // so the printout matches the screen. With no image shown, nothing is pushed.
+            if (imageViewerCtrl1.Image != null)
+                _printStack.Push(imageViewerCtrl1.Image);
             pd.PrintPage += new PrintPageEventHandler(pqrAll);
             pd.Print();
         }
@@ -229,7 +240,8 @@ namespace CalriTia
 				PrintDocument pd = new PrintDocument();
 				pd.PrinterSettings = printDialog1.PrinterSettings;
 				ResetPrintStack();
-				_printStack.Push(imageViewerCtrl1.Image);
+				if (imageViewerCtrl1.Image != null)
+					_printStack.Push(imageViewerCtrl1.Image);
 				pd.PrintPage += new PrintPageEventHandler(pqrAll);
                 // The page handler is attached before validation, but nothing prints if the
                 // printer check fails.

@@ -137,10 +137,28 @@ namespace CalriTia.Tests
                 Assert.Equal("Page 2 of 3", page.Text);
                 Assert.Equal(120, viewer.ImageViewerCtrl.Image.GetPixel(1, 1).R);
 
-                viewer.Filename = Tiff("one.tif", 20, 10, 90);
+                // An update with fewer pages is shown from its first page with its own count.
+                viewer.UpdateImage(Tiff("two.tif", 20, 10, 60, 80), viewer.Filename);
+                Assert.Equal("Page 1 of 2", page.Text);
+                F<Button>(viewer, "btNext").PerformClick();
+                F<Button>(viewer, "btNext").PerformClick();
+                Assert.Equal("Page 2 of 2", page.Text);
+                Assert.Equal(80, viewer.ImageViewerCtrl.Image.GetPixel(1, 1).R);
+
+                // A file that cannot be read leaves no page to turn to, and once mended loads under the same name.
+                string broken = Text("broken.tif", "not an image");
+                Assert.ThrowsAny<Exception>(() => viewer.Filename = broken);
+                F<Button>(viewer, "btPrev").PerformClick();
+                File.Copy(Tiff("one.tif", 20, 10, 90), broken, true);
+                viewer.Filename = broken;
                 Assert.False(bar.Visible);
                 F<Button>(viewer, "btNext").PerformClick();
                 Assert.Equal(90, viewer.ImageViewerCtrl.Image.GetPixel(1, 1).R);
+
+                // With no image shown, printing gives a blank page.
+                string output = Path.Combine(dir, "blank.ps");
+                new TiffFileViewerCtrl().SilentPrint(new PrinterSettings { PrinterName = "PDF", PrintToFile = true, PrintFileName = output });
+                Assert.DoesNotMatch("/Width", File.ReadAllText(output));
             });
         }
 
@@ -221,6 +239,11 @@ namespace CalriTia.Tests
                 viewer.SelectedIndex = 0;
                 Until(() => tiff.Visible && !text.Visible);
                 Assert.Equal("1 of 3", number.Text);
+
+                string caption = null;
+                Ui.OnDialog(d => { caption = d.Text; Ui.Click(d, "OK"); });
+                viewer.UpdateImage(Path.Combine(dir, "a.png"), Text("bad.png", "not an image"));
+                Assert.Equal("Error", caption);
             });
         }
 
