@@ -13,16 +13,16 @@ namespace CalriTia
     {
         /// <summary>
         /// Replaces every case-sensitive occurrence of key with value, recursing until Find returns
-        /// no match.
+        /// no match after the last value put in.
         /// </summary>
-        public static void ReplateField(TextControl rtf, object key, object value)
+        public static void ReplateField(TextControl rtf, object key, object value, int from = 0)
         {
             try
             {
                 // A null value is treated as empty, which removes the placeholder.
                 string val = (value ?? "").ToString();
 
-                int start = rtf.Find(key.ToString(), 0, FindOptions.MatchCase | FindOptions.NoMessageBox);
+                int start = rtf.Find(key.ToString(), from, FindOptions.MatchCase | FindOptions.NoMessageBox);
 
                 if (start >= 0)
                 {
@@ -42,9 +42,9 @@ namespace CalriTia
                     {
                         rtf.Selection.Text = "";
                     }
-                    // The search restarts at 0 each time, so a value containing its own key would
-                    // recurse without end.
-                    ReplateField(rtf, key, value);
+                    // The search goes on after the value just put in, where the caret is, so a value
+                    // containing its own key is left as it is.
+                    ReplateField(rtf, key, value, rtf.Selection.Start);
                 }
             }
             catch (Exception) { }

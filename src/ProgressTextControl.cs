@@ -240,13 +240,16 @@ namespace CalriTia
         {
             this.MoveCaret(this.Text.Length);
 
-            var font = new Font(this.SelectionFont, FontStyle.Bold);
+            var selectionFont = this.SelectionFont;
+            var font = new Font(selectionFont, FontStyle.Bold);
+            selectionFont.Dispose();
             var newEntryMessage = "\nEntry appended:\n";
             if (!string.IsNullOrEmpty(title))
             {
                 newEntryMessage += title + "\n";
             }
             this.InsertTextAsRtf(newEntryMessage, font);
+            font.Dispose();
             if (isRtf)
             {
                 this.LoadRtf(text);

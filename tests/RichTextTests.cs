@@ -271,13 +271,13 @@ namespace CalriTia.Tests
         [Fact]
         public void LetterFieldsAreReplacedWithTheirValues()
         {
-            TextControl letter = Letter("Dear [Name],\nseen on [Date] by [Doctor] about [Notes][Extra].\n[Name] / [NAME]");
+            TextControl letter = Letter("Dear [Name],\nseen on [Date] by [Doctor] about [Notes][Extra].\n[Name] / [NAME] [Ref]");
             Ui.Show(letter, form =>
             {
                 string emptyDoc = @"{\rtf1\ansi\ansicpg1252\deff0\deftab1134{\fonttbl{\f0\fswiss\fprq2\fcharset0 Arial;}}{\colortbl ;\red0\green0\blue0;}\uc1\pard\tx567\tx1134\tx1701\tx2268\tx2835\tx3402\tx3969\tx4536\tx5103\tx5670\tx6237\tx6804\tx7371\lang1033\f0\fs17}";
-                Hashtable values = new Hashtable { { "[Name]", "Ann" }, { "[Date]", @"{\rtf1 {\b 5 May}}" }, { "[Doctor]", null }, { "[Notes]", emptyDoc } };
-                LetterHelper.ReplateFields(letter, new List<string> { "[Name]", "[Date]", "[Doctor]", "[Notes]", "[Extra]" }, values);
-                Assert.Equal("Dear Ann,\nseen on 5 May by  about .\nAnn / [NAME]", letter.Text);
+                Hashtable values = new Hashtable { { "[Name]", "Ann" }, { "[Date]", @"{\rtf1 {\b 5 May}}" }, { "[Doctor]", null }, { "[Notes]", emptyDoc }, { "[Ref]", "see [Ref]" } };
+                LetterHelper.ReplateFields(letter, new List<string> { "[Name]", "[Date]", "[Doctor]", "[Notes]", "[Extra]", "[Ref]" }, values);
+                Assert.Equal("Dear Ann,\nseen on 5 May by  about .\nAnn / [NAME] see [Ref]", letter.Text);
                 Assert.Contains(@"\b 5 May\b0", letter.Rtf);
             });
         }
@@ -300,9 +300,9 @@ namespace CalriTia.Tests
                 rtf.InsertRtf("[Name]", @"{\rtf1 {\i Ann}}", letter);
                 Assert.Equal("Drugs:\nAspirin\t100 mg\n\nSalbutamol\t2 puffs\nas needed\n end\nAnn and Ann\nLatex\n", letter.Text);
                 Assert.Equal(2, Regex.Matches(letter.Rtf, @"\\i Ann").Count);
-                rtf.InsertText("Ann", "Bob", letter);
-                rtf.InsertString("Bob", "Cy", letter);
-                Assert.EndsWith(" end\nCy and Cy\nLatex\n", letter.Text);
+                rtf.InsertText("Ann", "Ann Bob", letter);
+                rtf.InsertString("Bob", "Cy Bob", letter);
+                Assert.EndsWith(" end\nAnn Cy Bob and Ann Cy Bob\nLatex\n", letter.Text);
             });
         }
 

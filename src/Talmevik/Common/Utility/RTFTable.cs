@@ -269,24 +269,24 @@ namespace Talmevik.Common.Utility
         /// <param name="text">Text to insert, if null, makes into empty string</param>
         /// <param name="richTextBox">TXTextControl type to do this search/replace in</param>
         public void InsertString(string selText, string text,
-            TextControl richTextBox)
+            TextControl richTextBox, int from = 0)
         {
             // Treat a null string as empty
             if (text == null)
                 text = "";
 
             // Locate the search text in the text
-            richTextBox.Find(selText, 0, TXTextControl.FindOptions.MatchCase);
+            richTextBox.Find(selText, from, TXTextControl.FindOptions.MatchCase);
 
-            // Each replacement searches again from position 0. If the text contains selText, the
-            // recursion never reaches an empty selection.
+            // Each replacement searches again from the end of the text it put in, so text that
+            // contains selText is not searched again.
             if (richTextBox.Selection.Length > 0)
             {
                 // Select the text we want to replace with the text from the database
                 richTextBox.Selection.Load("{\\rtf1\\fs20 " + text + "}", StringStreamType.RichTextFormat);
 
-                //call again to replace any further occurrences of the search text
-                InsertString(selText, text, richTextBox);
+                //call again to replace any further occurrences of the search text after this one
+                InsertString(selText, text, richTextBox, richTextBox.Selection.Start);
             }
         }
 
@@ -299,22 +299,22 @@ namespace Talmevik.Common.Utility
         /// <param name="text">Text to insert, if null, makes into empty string</param>
         /// <param name="richTextBox">TXTextControl type to do this search/replace in</param>
         public void InsertText(string selText, string text,
-            TextControl richTextBox)
+            TextControl richTextBox, int from = 0)
         {
             // Treat a null string as empty
             if (text == null)
                 text = "";
 
             // Locate the search text in the text
-            richTextBox.Find(selText, 0, TXTextControl.FindOptions.MatchCase);
+            richTextBox.Find(selText, from, TXTextControl.FindOptions.MatchCase);
 
             if (richTextBox.Selection.Length > 0)
             {
                 // Select the text we want to replace with the text from the database
                 richTextBox.Selection.Text = text;
 
-                //call again to replace any further occurrences of the search text
-                InsertText(selText, text, richTextBox);
+                //call again to replace any further occurrences of the search text after this one
+                InsertText(selText, text, richTextBox, richTextBox.Selection.Start);
             }
         }
 
@@ -327,22 +327,22 @@ namespace Talmevik.Common.Utility
         /// <param name="text">Text to insert, if null, makes into empty string</param>
         /// <param name="richTextBox">TXTextControl type to do this search/replace in</param>
         public void InsertRtf(string selText, string text,
-            TextControl richTextBox)
+            TextControl richTextBox, int from = 0)
         {
             // Treat a null string as empty
             if (text == null)
                 text = "";
 
             // Locate the search text in the text
-            richTextBox.Find(selText, 0, TXTextControl.FindOptions.MatchCase);
+            richTextBox.Find(selText, from, TXTextControl.FindOptions.MatchCase);
 
             if (richTextBox.Selection.Length > 0)
             {
                 // Select the text we want to replace with the text from the database
                 richTextBox.Selection.Load(text, StringStreamType.RichTextFormat);
 
-                //call again to replace any further occurrences of the search text
-                InsertRtf(selText, text, richTextBox);
+                //call again to replace any further occurrences of the search text after this one
+                InsertRtf(selText, text, richTextBox, richTextBox.Selection.Start);
             }
         }
 
