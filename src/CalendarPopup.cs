@@ -75,6 +75,7 @@ namespace CalriTia
                 if (f.SelectedDate != null)
                     Value = f.SelectedDate;
             }
+            f.Dispose();
                 
             txDate.Focus();
         }
