@@ -123,6 +123,7 @@ namespace CalriTia.ReprintedForm
         /// </summary>
         private void LoadForm(IPrintForm form)
         {
+            foreach (TextBox t in pnDraw.Controls.OfType<TextBox>().ToList()) DeleteControl(t);
             // Clear also removes the background picture box, so it is added back below.
             pnDraw.Controls.Clear();
             // Item positions are stored unscaled, so they are scaled and then offset by the
@@ -154,6 +155,8 @@ namespace CalriTia.ReprintedForm
 
                     g.Dispose();
 
+                    if (pictureBox_medicalForm.Image != null)
+                        pictureBox_medicalForm.Image.Dispose();
                     pictureBox_medicalForm.Image = img;
                     pictureBox_medicalForm.Visible = true;
                 }
@@ -221,6 +224,7 @@ namespace CalriTia.ReprintedForm
             Control selected = _pb.SelectedControl;
             if (selected != null)
             {
+                _pb.UnwireControl(selected);
                 pnDraw.Controls.Remove(selected);
                 selected.Dispose();
             }
@@ -232,6 +236,7 @@ namespace CalriTia.ReprintedForm
 
         private void button_deleteAll_Click(object sender, EventArgs e)
         {
+            foreach (TextBox t in pnDraw.Controls.OfType<TextBox>().ToList()) DeleteControl(t);
             // This also removes the picture box, which is why it is re-added right after.
             pnDraw.Controls.Clear();
             pnDraw.Controls.Add(pictureBox_medicalForm);

@@ -92,6 +92,11 @@ namespace CalriTia.ReprintedForm
 
         private void LoadForm(Talmevik.Common.IPrintForm form)
         {
+            foreach (TextBox t in pnDraw.Controls.OfType<TextBox>().ToList())
+            {
+                _pb.UnwireControl(t);
+                t.Dispose();
+            }
             pnDraw.Controls.Clear();
             foreach (Talmevik.Common.PrintFormItem item in form.Items)
             {
@@ -235,6 +240,7 @@ namespace CalriTia.ReprintedForm
                     PanelSize.Width = (int)((ps.Width * graphics.DpiX) / 100.0f);
                     PanelSize.Height = (int)((ps.Height * graphics.DpiY) / 100.0f);
                 }
+                graphics.Dispose();
                 Form1_SizeChanged(this, EventArgs.Empty);
             }
         }
@@ -246,11 +252,14 @@ namespace CalriTia.ReprintedForm
             {
                 string image_path = ofd.FileName;
                 txBackgroundImage.Text = image_path;
+                System.Drawing.Image previous = _image;
                 _image = System.Drawing.Image.FromFile(image_path);
                 if (!chkHideBackground.Checked)
                 {
                     pnDraw.BackgroundImage = _image;
                 }
+                if (previous != null)
+                    previous.Dispose();
             }
         }
 
@@ -292,6 +301,7 @@ namespace CalriTia.ReprintedForm
                 PrintPreviewDialog ppd = new PrintPreviewDialog();
                 ppd.Document = _printDoc;
                 ppd.ShowDialog();
+                ppd.Dispose();
             }
         }
         #endregion Private members
