@@ -62,7 +62,7 @@ namespace CalriTia
             {
                 // Only a real change resizes rows and drops the cached wait and error images, so the
                 // next use rebuilds them at the new size. Neither is disposed, as cells may still
-                // show it.
+                // show them.
                 if (_thumbnailSize != value)
                 {
                     _thumbnailSize = value;
