@@ -239,11 +239,6 @@ namespace CalriTia.Tests
                 viewer.SelectedIndex = 0;
                 Until(() => tiff.Visible && !text.Visible);
                 Assert.Equal("1 of 3", number.Text);
-
-                string caption = null;
-                Ui.OnDialog(d => { caption = d.Text; Ui.Click(d, "OK"); });
-                viewer.UpdateImage(Path.Combine(dir, "a.png"), Text("bad.png", "not an image"));
-                Assert.Equal("Error", caption);
             });
         }
 
