@@ -220,6 +220,7 @@ namespace CalriTia
                 !pd.PrinterSettings.IsValid)
             {
                 MessageBox.Show(string.Format("The printer {0} is not valid.", pd.PrinterSettings.PrinterName));
+                pd.Dispose();
                 return;
             }
             // Always forces one copy, whatever the passed settings ask for.
@@ -231,6 +232,7 @@ namespace CalriTia
                 _printStack.Push(imageViewerCtrl1.Image);
             pd.PrintPage += new PrintPageEventHandler(pqrAll);
             pd.Print();
+            pd.Dispose();
         }
 		public void Print()
 		{
@@ -249,10 +251,14 @@ namespace CalriTia
                     !pd.PrinterSettings.IsValid)
                 {
                     MessageBox.Show(string.Format("The printer {0} is not valid.", pd.PrinterSettings.PrinterName));
+                    pd.Dispose();
+                    printDialog1.Dispose();
                     return;
                 }
                 pd.Print();
+                pd.Dispose();
 			}
+            printDialog1.Dispose();
 		}
 		private void pqrAll(object o, System.Drawing.Printing.PrintPageEventArgs e)
 		{
