@@ -101,7 +101,7 @@ namespace CalriTia.Tests
         }
 
         [Fact]
-        public void Job18_ThumbnailsFillInClicksSelectAndCheckAndTwoGridsScrollTogether()
+        public void ThumbnailsFillInClicksSelectAndCheckAndTwoGridsScrollTogether()
         {
             Folder folder = Files(5);
             ImageGridCtrl top = Grid(folder, 110), bottom = Grid(folder);
