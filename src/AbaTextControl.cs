@@ -148,7 +148,6 @@ namespace CalriTia
             switch (keyData)
             {
                 case Keys.Return:
-                    string text = base.Selection.Text;
                     _formatInfo.Bold = base.Selection.Bold;
                     _formatInfo.Italic = base.Selection.Italic;
                     _formatInfo.Underline = base.Selection.Underline;
@@ -230,13 +229,12 @@ namespace CalriTia
                 hfItem.PageNumberFields.Clear(false);
             }
 
-            var hfObj = hfItem;
-            hfObj.Selection.Text = "";
-            hfObj.Selection.ParagraphFormat.Alignment = defaultParagraph;
-            hfObj.Selection.Text = "Page ";
+            hfItem.Selection.Text = "";
+            hfItem.Selection.ParagraphFormat.Alignment = defaultParagraph;
+            hfItem.Selection.Text = "Page ";
             // 5 is the length of "Page ", so the number follows the label.
-            hfObj.Selection.Start = 5;
-            hfObj.PageNumberFields.Add(field);
+            hfItem.Selection.Start = 5;
+            hfItem.PageNumberFields.Add(field);
         }
 
         protected override void Dispose( bool disposing )

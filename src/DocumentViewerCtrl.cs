@@ -272,14 +272,6 @@ namespace CalriTia
 
         private void DocumentViewerCtrl_Resize(object sender, EventArgs e)
         {
-            if (this.Size == Size.Empty) { return; }
-
-            int x = this.splitter1.Left + this.splitter1.Width;
-            int width = this.Width - x;
-            int height = this.Height;
-            if (width != 0)
-            {
-            }
         }
 
         private void btViewByExternalProgram_Click(object sender, EventArgs e)
@@ -941,17 +933,15 @@ namespace CalriTia
 
                 PrintDocument toPrint = new PrintDocument();
                 toPrint.PrinterSettings = printDialog.PrinterSettings;
-                toPrint.PrintPage += new PrintPageEventHandler(this.pqrAll);
+                toPrint.PrintPage += new PrintPageEventHandler(this.PrintImagePage);
                 toPrint.Print();
                 // Images a cancelled print left on the stack are released too.
                 while (_printStack.Count > 0) _printStack.Pop().Dispose();
             }
         }
 
-        private void pqrAll(object o, PrintPageEventArgs e)
+        private void PrintImagePage(object o, PrintPageEventArgs e)
         {
-            Point loc = new Point(0, 0);
-
             Rectangle rec = e.PageBounds;
 
             if (_printStack != null && _printStack.Count > 0)
@@ -1007,14 +997,13 @@ namespace CalriTia
             }
             try
             {
-                Image image = _container.CreateThumbnailFromFile(filename, lvFiles.ViewSettingsIcons.ImageSize);
-                return image;
+                return _container.CreateThumbnailFromFile(filename, lvFiles.ViewSettingsIcons.ImageSize);
             }
             catch
             {
                 // If creating a thumbnail throws, the item shows image list entry 1 instead, and
                 // the timer will not retry that item.
-                return (Image)imgList.Images[1];
+                return imgList.Images[1];
             }
         }
 

@@ -5,7 +5,6 @@ namespace CalriTia
     using System.Drawing;
     using System.Linq;
     using System.Windows.Forms;
-    using CalriTia;
     using Infragistics.Win.UltraWinGrid;
 
     public class ReadOnlyGridView : UserControl

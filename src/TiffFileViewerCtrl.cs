@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using FreeImageAPI;
 using System.IO;
 using Talmevik.Common.Utility;
-using CalriTia;
 using CalriTia.Properties;
 
 namespace CalriTia
@@ -230,7 +229,7 @@ namespace CalriTia
             // so the printout matches the screen. With no image shown, nothing is pushed.
             if (imageViewerCtrl1.Image != null)
                 _printStack.Push(imageViewerCtrl1.Image);
-            pd.PrintPage += new PrintPageEventHandler(pqrAll);
+            pd.PrintPage += new PrintPageEventHandler(PrintImagePage);
             pd.Print();
             pd.Dispose();
         }
@@ -244,7 +243,7 @@ namespace CalriTia
 				ResetPrintStack();
 				if (imageViewerCtrl1.Image != null)
 					_printStack.Push(imageViewerCtrl1.Image);
-				pd.PrintPage += new PrintPageEventHandler(pqrAll);
+				pd.PrintPage += new PrintPageEventHandler(PrintImagePage);
                 // The page handler is attached before validation, but nothing prints if the
                 // printer check fails.
                 if (!GeneralUtils.IsPrinterValid(pd.PrinterSettings.PrinterName) ||
@@ -260,19 +259,17 @@ namespace CalriTia
 			}
             printDialog1.Dispose();
 		}
-		private void pqrAll(object o, System.Drawing.Printing.PrintPageEventArgs e)
+		private void PrintImagePage(object o, System.Drawing.Printing.PrintPageEventArgs e)
 		{
-			System.Drawing.Point pt = new System.Drawing.Point(0, 0);
 			Rectangle bounds = e.PageBounds;
 
 			// Each page pops one image, and HasMorePages stays true while images remain. An empty
 			// stack prints a blank page.
 			if (_printStack.Count > 0)
 			{
-				Image Img = _printStack.Pop() as Image;
+				Image Img = _printStack.Pop();
 
-                eImagePrintMode mode = PrintMode;
-                switch (mode)
+                switch (PrintMode)
                 {
                     case eImagePrintMode.KeepAspectRatio:
                         // Converts pixels to hundredths of an inch, the unit PrintPageEventArgs

@@ -176,7 +176,7 @@ namespace CalriTia.Tests
             {
                 g.Clear(Color.White);
                 PrintPageEventArgs e = new PrintPageEventArgs(g, new Rectangle(10, 10, 100, 100), new Rectangle(0, 0, 120, 120), null);
-                viewer.GetType().GetMethod("pqrAll", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, e });
+                viewer.GetType().GetMethod("PrintImagePage", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewer, new object[] { null, e });
                 Assert.False(e.HasMorePages);
             }
             return page;
