@@ -129,7 +129,7 @@ namespace CalriTia
 
             System.Drawing.Font font = new System.Drawing.Font(this.SelectionFont, System.Drawing.FontStyle.Bold);
             
-            string nl = "\nEntry appended:\n";
+            string nl = ProgressText.Entry;
             if (!string.IsNullOrEmpty(title))
                 nl += title + "\n";
             this.InsertTextAsRtf(nl, font);

@@ -243,7 +243,7 @@ namespace CalriTia
             var selectionFont = this.SelectionFont;
             var font = new Font(selectionFont, FontStyle.Bold);
             selectionFont.Dispose();
-            var newEntryMessage = "\nEntry appended:\n";
+            var newEntryMessage = ProgressText.Entry;
             if (!string.IsNullOrEmpty(title))
             {
                 newEntryMessage += title + "\n";

@@ -245,7 +245,7 @@ namespace Talmevik.Common.Utility
                 //pard = paragraph, reset things
                 sb.Append("\\pard");
                 // Closes RTF_HEADER's group so that Selection.Load gets a complete document.
-                sb.Append("}");
+                sb.Append(RTF_DOCUMENT_POST);
 
                 // Only the first match of selText, case-sensitive from the start of the text, is
                 // replaced.
@@ -451,7 +451,7 @@ namespace Talmevik.Common.Utility
 
                 // Matches the header: the brace is only added when the header was.
                 if (includeRtfHeader)
-                    sb.Append("}");
+                    sb.Append(RTF_DOCUMENT_POST);
 
                 return sb.ToString();
             }
