@@ -55,31 +55,31 @@ namespace CalriTia.ReprintedForm
             int panelMargin = 5; //PnDraw와 그 부모 패널간의 여백, 버튼이 가까이 있으니 조금 작게
             int pictureBoxMargin = 16;
 
-            int _x = panel_tbProperties.Height + panelMargin; //위쪽에서 부터 패널이 그려지는 Y좌표
-            int _y = panelMargin; //왼쪽에서 부터 패널이 그려지는 X좌표
+            int top = panel_tbProperties.Height + panelMargin; //위쪽에서 부터 패널이 그려지는 Y좌표
+            int left = panelMargin; //왼쪽에서 부터 패널이 그려지는 X좌표
             // The form size is padded by a margin on each side plus the picture box margin: a form
             // width of 600 gives 600+10+16 = 626.
-            int _width = _form.Width + 2 * panelMargin + pictureBoxMargin;
-            int _height = _form.Height + 2 * panelMargin + pictureBoxMargin;
+            int width = _form.Width + 2 * panelMargin + pictureBoxMargin;
+            int height = _form.Height + 2 * panelMargin + pictureBoxMargin;
 
-            Size maxClientSize = new Size(ClientSize.Width - _y, ClientSize.Height - _x - panel_tbProperties.Height); //폼의 남아있는 그릴수 있는 Size
+            Size maxClientSize = new Size(ClientSize.Width - left, ClientSize.Height - top - panel_tbProperties.Height); //폼의 남아있는 그릴수 있는 Size
 
             //pnDraw의 크기가 폼에서 남아 있는 그릴 수 있는 Size보다 작으면 pnDraw를 넓히고
             //그렇지 않고 부모에 비해 pnDraw가 크면 작게 한다.
             //이런 처리로 pnDraw의 크기의 여유가 있으면 pnDraw를 가운데로 정렬 할 수 있다.
-            if (maxClientSize.Width > _width)
-                _y = (maxClientSize.Width - _width) / 2;
+            if (maxClientSize.Width > width)
+                left = (maxClientSize.Width - width) / 2;
             else
-                _width = maxClientSize.Width - 2 * panelMargin;
+                width = maxClientSize.Width - 2 * panelMargin;
 
             // When there is room, the panel is centred. For example, 400 available and 300 needed
             // gives an offset of 50 below the property bar.
-            if (maxClientSize.Height > _height)
-                _x += (maxClientSize.Height - _height) / 2;
+            if (maxClientSize.Height > height)
+                top += (maxClientSize.Height - height) / 2;
             else
-                _height = maxClientSize.Height - 2 * panelMargin;
+                height = maxClientSize.Height - 2 * panelMargin;
 
-            pnDraw.SetBounds(_y, _x, _width, _height, BoundsSpecified.All);
+            pnDraw.SetBounds(left, top, width, height, BoundsSpecified.All);
             // The scroll area always covers the full form size, even after the panel has been
             // shrunk to fit.
             pnDraw.AutoScrollMinSize = new Size(_form.Width, _form.Height);
